@@ -51,46 +51,56 @@ namespace Beboerweb.Client
             var builder = WebAssemblyHostBuilder.CreateDefault(args);
             builder.RootComponents.Add<App>("app");
 
-            builder.Services.AddBlazoredSessionStorage();
-            builder.Services.AddMemoryCache();
             builder.Logging.SetMinimumLevel(LogLevel.Information);
-
             // BaseAddress always ends with a slash, so relative request paths resolve under the
             // app's base path.
             var host = new Uri(builder.HostEnvironment.BaseAddress);
+            AddServices(builder.Services, host);
+
+            await builder.Build().RunAsync();
+        }
+
+        /// <summary>
+        /// Registers every service of the client; the tests call it too.
+        /// </summary>
+        public static void AddServices(IServiceCollection services, Uri host)
+        {
+            services.AddBlazoredSessionStorage();
+            services.AddMemoryCache();
+
 
             // One HttpClient per scope, based at the page's own origin, for every consumer that
             // asks for HttpClient directly (the scoped clients registered below); the typed
             // clients from AddHttpClient get their own instances with the same base address
             // instead.
-            builder.Services.AddScoped(sp => new HttpClient { BaseAddress = host});
+            services.AddScoped(sp => new HttpClient { BaseAddress = host});
             
             // Both helpers only add registrations, so their order relative to the lines below does
             // not matter, but everything must be registered before Build().
-            AddElteviaHttpClientsToServices(builder);
-            AddCacheHandlers(builder);
+            AddElteviaHttpClientsToServices(services);
+            AddCacheHandlers(services);
 
             // AppDataService is a singleton, so it is shared across the whole browser session and
             // must not depend on scoped services such as the scoped HttpClient or the caches.
-            builder.Services.AddSingleton<AppDataService>();
-            builder.Services.AddHttpClient<ITargetContentTypeClient, TargetContentTypeClient>(client => client.BaseAddress = host);
-            builder.Services.AddScoped<TenantClient>();
-            builder.Services.AddScoped<ConsentClient>();
-            builder.Services.AddHttpClient<TestClient>(client => client.BaseAddress = host);
-            builder.Services.AddHttpClient<FunctionroomClient>(client => client.BaseAddress = host);
-            builder.Services.AddHttpClient<EnergyServiceClient>(client => client.BaseAddress = host);
-            builder.Services.AddHttpClient<WishlistOfferlistClient>(client => client.BaseAddress = host);
-            builder.Services.AddHttpClient<TenanciesClient>(client => client.BaseAddress = host);
-            builder.Services.AddHttpClient<DepartmentClient>(client => client.BaseAddress = host);
-            builder.Services.AddHttpClient<FormToPdfClient>(client => client.BaseAddress = host);
-            builder.Services.AddHttpClient<KeepFokusClient>(client => client.BaseAddress = host);
-            builder.Services.AddHttpClient<ITenantSettingsClient, TenantSettingsClient>(client => client.BaseAddress = host);
-            builder.Services.AddScoped<HtmlClient>();
-            builder.Services.AddScoped<IDownloadFileService, DownloadFileService>();
-            builder.Services.AddHttpClient<IEncryptionClient, EncryptionClient>(client => client.BaseAddress = host);
-            builder.Services.AddScoped<ICurrentTenantClient, CurrentTenantClient>();
+            services.AddSingleton<AppDataService>();
+            services.AddHttpClient<ITargetContentTypeClient, TargetContentTypeClient>(client => client.BaseAddress = host);
+            services.AddScoped<TenantClient>();
+            services.AddScoped<ConsentClient>();
+            services.AddHttpClient<TestClient>(client => client.BaseAddress = host);
+            services.AddHttpClient<FunctionroomClient>(client => client.BaseAddress = host);
+            services.AddHttpClient<EnergyServiceClient>(client => client.BaseAddress = host);
+            services.AddHttpClient<WishlistOfferlistClient>(client => client.BaseAddress = host);
+            services.AddHttpClient<TenanciesClient>(client => client.BaseAddress = host);
+            services.AddHttpClient<DepartmentClient>(client => client.BaseAddress = host);
+            services.AddHttpClient<FormToPdfClient>(client => client.BaseAddress = host);
+            services.AddHttpClient<KeepFokusClient>(client => client.BaseAddress = host);
+            services.AddHttpClient<ITenantSettingsClient, TenantSettingsClient>(client => client.BaseAddress = host);
+            services.AddScoped<HtmlClient>();
+            services.AddScoped<IDownloadFileService, DownloadFileService>();
+            services.AddHttpClient<IEncryptionClient, EncryptionClient>(client => client.BaseAddress = host);
+            services.AddScoped<ICurrentTenantClient, CurrentTenantClient>();
 
-            builder.Services.AddMatToaster(config =>
+            services.AddMatToaster(config =>
             {
                 config.Position = MatToastPosition.TopCenter;
                 // With PreventDuplicates, an identical message shown again while one is still
@@ -111,39 +121,36 @@ namespace Beboerweb.Client
 
             // Telemetry is set up before Build(); the ApplicationInsightsComponent in App.razor
             // must also be rendered for it to start.
-            builder.Services.AddBlazorApplicationInsights(true);
-
-
-            await builder.Build().RunAsync();
+            services.AddBlazorApplicationInsights(true);
         }
 
-        private static void AddElteviaHttpClientsToServices(WebAssemblyHostBuilder builder)
+        private static void AddElteviaHttpClientsToServices(IServiceCollection services)
         {
             // Registered by concrete type, so consumers must inject these classes, not interfaces.
-            builder.Services.AddScoped<CaseClient, CaseClient>();
-            builder.Services.AddScoped<ActivityClient, ActivityClient>();
-            builder.Services.AddScoped<ContentTypeClient, ContentTypeClient>();
-            builder.Services.AddScoped<NavigationClient, NavigationClient>();
-            builder.Services.AddScoped<FormMetaDataClient, FormMetaDataClient>();
-            builder.Services.AddScoped<DocumentLibraryClient, DocumentLibraryClient>();
-            builder.Services.AddScoped<SettingClient, SettingClient>(); 
-            builder.Services.AddScoped<CaseTextClient, CaseTextClient>();
-            builder.Services.AddScoped<CommentClient, CommentClient>();
-            builder.Services.AddScoped<ItemClient, ItemClient>(); 
-            builder.Services.AddScoped<FileClient, FileClient>();
-            builder.Services.AddScoped<ActivityRegistrationClient, ActivityRegistrationClient>();
-            builder.Services.AddScoped<FormClient, FormClient>();
-            builder.Services.AddScoped<CategoryClient, CategoryClient>();
+            services.AddScoped<CaseClient, CaseClient>();
+            services.AddScoped<ActivityClient, ActivityClient>();
+            services.AddScoped<ContentTypeClient, ContentTypeClient>();
+            services.AddScoped<NavigationClient, NavigationClient>();
+            services.AddScoped<FormMetaDataClient, FormMetaDataClient>();
+            services.AddScoped<DocumentLibraryClient, DocumentLibraryClient>();
+            services.AddScoped<SettingClient, SettingClient>(); 
+            services.AddScoped<CaseTextClient, CaseTextClient>();
+            services.AddScoped<CommentClient, CommentClient>();
+            services.AddScoped<ItemClient, ItemClient>(); 
+            services.AddScoped<FileClient, FileClient>();
+            services.AddScoped<ActivityRegistrationClient, ActivityRegistrationClient>();
+            services.AddScoped<FormClient, FormClient>();
+            services.AddScoped<CategoryClient, CategoryClient>();
         } 
 
-        private static void AddCacheHandlers(WebAssemblyHostBuilder builder)
+        private static void AddCacheHandlers(IServiceCollection services)
         {
-            builder.Services.AddScoped<ISettingCacheFactory, SettingCacheFactory>();
-            builder.Services.AddScoped<ICategoryCacheFactory, CategoryCacheFactory>();
-            builder.Services.AddScoped<IFunctionRoomCache, FunctionRoomCache>();
-            builder.Services.AddScoped<IItemCache, ItemCache>();
-            builder.Services.AddScoped<IDepartmentCache, DepartmentCache>();
-            builder.Services.AddScoped<IContentTypeCache, ContentTypeCache>();
+            services.AddScoped<ISettingCacheFactory, SettingCacheFactory>();
+            services.AddScoped<ICategoryCacheFactory, CategoryCacheFactory>();
+            services.AddScoped<IFunctionRoomCache, FunctionRoomCache>();
+            services.AddScoped<IItemCache, ItemCache>();
+            services.AddScoped<IDepartmentCache, DepartmentCache>();
+            services.AddScoped<IContentTypeCache, ContentTypeCache>();
         }
     }
 }

@@ -114,7 +114,7 @@ namespace Beboerweb.Client.Custom_Components {
         private async Task GoToMyPageAsync()
         {
             var user = await tenant.GetCurrentEGUserAsync();
-            user = await tenant.LoginAsync("relogin", user.PasswordEnc, IsAnonymous: true);
+            user = await tenant.LoginAsync("relogin", user.PasswordEnc, tokenExtendedTime: true);
 
             var bwUrl = settings["BestyrelsesWebUrl"].ToString();
 

@@ -20,7 +20,6 @@ namespace Beboerweb.Client.Pages
 	using global::Beboerweb.Shared.Models.Eltevia;
 	using global::Beboerweb.Shared.Models.NemLeje;
 	using global::Beboerweb.Client.Services;
-	using global::Beboerweb.Client.Custom_Components.Language.Generic;
 	using global::Beboerweb.Client;
 	using global::Beboerweb.Client.Custom_Components.Language;
 	using global::Beboerweb.Client.Shared;

@@ -1,5 +1,4 @@
 using Beboerweb.Client.Custom_Components.Language;
-using Beboerweb.Client.Modals;
 using Beboerweb.Client.Services;
 using Beboerweb.Client.Shared;
 using Beboerweb.Shared.Models;

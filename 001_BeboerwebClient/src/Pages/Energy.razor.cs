@@ -1,10 +1,7 @@
-using Beboerweb.Client.Helpers;
 using Beboerweb.Client.Services;
 using Beboerweb.Client.Services.tenants;
 using Beboerweb.Shared.Models;
-using Beboerweb.Shared.Models.CommunicationModels;
 using Beboerweb.Shared.Models.Energy;
-using Beboerweb.Shared.Models.MapBox;
 using Beboerweb.Shared.Models.NemLeje;
 using Blazored.SessionStorage;
 using ChartJs.Blazor;

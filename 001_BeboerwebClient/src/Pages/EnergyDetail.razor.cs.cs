@@ -18,6 +18,7 @@ using Beboerweb.Shared;
 using System.Text.Json;
 using Microsoft.AspNetCore.WebUtilities;
 using ChartJs.Blazor;
+using Util = ChartJs.Blazor.Util;
 using ChartJs.Blazor.BarChart;
 using ChartJs.Blazor.Common;
 using ChartJs.Blazor.Common.Enums;

@@ -47,7 +47,7 @@ namespace Beboerweb.Client.Pages
             if (egusercontainer != null && egusercontainer.PasswordEnc != null)
             {
                 functionRoomTypes = await functionroomClient.GetFunctionRoomTypes();
-                List<FunctionRoomSearchObject> res = await functionroomClient.GetFunctionRooms();
+                List<FunctionRoomSearchObject> res = await functionroomClient.GetFunctionRooms(null, null, null);
                 functionRooms = res;
                 loaded = true;
             }

@@ -1,4 +1,3 @@
-using Beboerweb.Client.Components;
 using Beboerweb.Client.Custom_Components;
 using Beboerweb.Client.Custom_Components.Language;
 using Beboerweb.Client.Services;

@@ -4,7 +4,6 @@ using Beboerweb.Client.Services.encryption;
 using Beboerweb.Client.Shared;
 using Beboerweb.Shared.Models.Eltevia;
 using Beboerweb.Shared.Models.NemLeje;
-using Beboerweb.Shared.Models.PanelBooking;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -17,6 +16,7 @@ using System.Threading.Tasks;
 
 namespace Beboerweb.Client.Pages
 {
+    [Route("/")]
     public class MenuNavigationItems : LanguageSettingsComponent
     {
         [Inject]

@@ -13,9 +13,6 @@ namespace Beboerweb.Client.Pages
     using Microsoft.JSInterop;
     using Beboerweb.Client;
     using Beboerweb.Client.Shared;
-    using Beboerweb.Client.Custom_Components.BBR;
-    using Beboerweb.Client.Custom_Components.Common;
-    using Beboerweb.Client.Custom_Components.GoogleTagManager;
     using Beboerweb.Client.Custom_Components.Language;
     using Beboerweb.Client.Services;
     using Beboerweb.Shared.Models.NemLeje;

@@ -2,7 +2,7 @@ using Beboerweb.Client.Custom_Components.Language;
 using Beboerweb.Client.Services;
 using Beboerweb.Client.StringFormatting;
 using Beboerweb.Shared.Models.NemLeje;
-using Beboerweb.Shared.Translations.Languages;
+using static Beboerweb.Shared.Translations.Languages;
 using MatBlazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -290,10 +290,10 @@ namespace Beboerweb.Client.Pages
         {
             return langauge switch
             {
-                "da-dk" => Language.DK,
-                "en-us" => Language.UK,
-                "gl-kl" => Language.GREENLANDIC,
-                _ => Language.DK
+                "da-dk" => Language.DA,
+                "en-us" => Language.EN,
+                "gl-kl" => Language.GR,
+                _ => Language.DA
             };
         }
 

@@ -10,13 +10,10 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Beboerweb.Client.Services;
 using Beboerweb.Client.Shared;
-using Beboerweb.Shared.Models.Appeal;
 using Beboerweb.Shared.Models.NemLeje;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.WebUtilities;
 using BlazorApplicationInsights;
-using Beboerweb.Client.Helpers;
-using Beboerweb.Client.Services.Keys;
 using Beboerweb.Client.Custom_Components.Language;
 
 namespace Beboerweb.Client.Pages

@@ -7,6 +7,7 @@ using Beboerweb.Shared;
 using Beboerweb.Shared.Models.Eltevia;
 using Beboerweb.Shared.RequestModels.Eltevia;
 using Beboerweb.Shared.Models.NemLeje;
+using FunctionRoom = Beboerweb.Shared.Models.Eltevia.FunctionRoom;
 
 namespace Beboerweb.Client.Services
 {

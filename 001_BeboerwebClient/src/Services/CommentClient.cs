@@ -32,8 +32,8 @@ namespace Beboerweb.Client.Services
         /// <returns></returns>
         public async Task<CommentsResult> GetCaseComments(
             int caseId,
-            uint rowLimit,
-            string pagingInfo
+            uint rowLimit = 0,
+            string pagingInfo = null
         )
         {
 

@@ -1,6 +1,5 @@
 using Beboerweb.Client.Services.Departments;
 using Beboerweb.Client.Services.tenants;
-using Beboerweb.Shared.Common;
 using Beboerweb.Shared.Models.NemLeje;
 using Microsoft.Extensions.Options;
 using System;

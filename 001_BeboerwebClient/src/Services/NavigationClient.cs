@@ -1,4 +1,3 @@
-using Beboerweb.Client.Utilities;
 using Beboerweb.Shared.Models.Eltevia;
 using Beboerweb.Shared.RequestModels.Eltevia;
 using Blazored.SessionStorage;

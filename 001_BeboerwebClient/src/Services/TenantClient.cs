@@ -43,7 +43,7 @@ namespace Beboerweb.Client.Services
         }
 
 
-        public async Task<EgUserContainer> GetCurrentEGUserAsync(bool bypassCache)
+        public async Task<EgUserContainer> GetCurrentEGUserAsync(bool bypassCache = false)
         {
             await this.semaphore.WaitAsync();
             try

@@ -1,4 +1,3 @@
-using Beboerweb.Client.Classes;
 using System;
 using System.Linq;
 

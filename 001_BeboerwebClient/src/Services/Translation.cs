@@ -1,4 +1,4 @@
-using Beboerweb.Shared.Translations.Languages;
+using static Beboerweb.Shared.Translations.Languages;
 using System.Collections;
 
 namespace Beboerweb.Client.Services

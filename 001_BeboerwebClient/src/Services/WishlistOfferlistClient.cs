@@ -8,7 +8,6 @@ using Beboerweb.Shared.Models.Eltevia;
 using System;
 using System.Net.Http.Json;
 using Beboerweb.Shared.Models;
-using Beboerweb.Shared.Models.Crm;
 using Beboerweb.Shared.Models.NemLeje;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Logging;

@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Components;
 
 namespace Beboerweb.Client.Custom_Components.Language
 {
-    using Beboerweb.Shared.Translations.Languages;
+    using static Beboerweb.Shared.Translations.Languages;
 
     /// <summary>
     /// Base for components that show translated text; all of them read one shared table held by

@@ -7,7 +7,7 @@ using Blazored.SessionStorage;
 
 namespace Beboerweb.Client.Custom_Components.Language
 {
-    using Beboerweb.Shared.Translations.Languages;
+    using static Beboerweb.Shared.Translations.Languages;
 
     /// <summary>
     /// Holds one translation table for the whole client plus one component to re-render when that
@@ -80,7 +80,7 @@ namespace Beboerweb.Client.Custom_Components.Language
             // SetLanguageAsyncUsingComponent.
             if (stored != null)
             {
-                return Languages.ParseToEnum(stored);
+                return Beboerweb.Shared.Translations.Languages.ParseToEnum(stored);
             }
             return defaultLanguage;
         }

@@ -1,4 +1,3 @@
-using Beboerweb.Shared.Attributes;
 using Beboerweb.Shared.Models.NemLeje;
 using System.Collections.Generic;
 using System.Threading.Tasks;
