@@ -165,14 +165,14 @@ public static class NemLejeEndpoints
                 var room = s.Data.Rooms.FirstOrDefault(r => r.Id == ctx.Q("roomid"));
                 if (room == null) return Results.NotFound();
                 var blocked = (s.Setting("roomIdsToBeBlockedForBooking") ?? "").Split(';').Contains(room.Id);
-                DateTime.TryParse(ctx.Q("start"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var start);
+                var start = When(ctx.Q("start"));
                 if (ctx.Q("action").ToLowerInvariant() == "validatebooking")
                 {
                     var days = ctx.Int("numberofdays") is > 0 and var n ? n : 1;
-                    return Json(new FunctionRoomBookingValidateResponse { validBookings = blocked || user == null ? new() : Validate(s, room, start.Date, days) });
+                    return Json(new FunctionRoomBookingValidateResponse { validBookings = blocked || user == null || !CanBook(s, room, user) ? new() : Validate(s, room, start.Date, days) });
                 }
                 if (ctx.Q("action").ToLowerInvariant() != "addbooking") return Results.BadRequest("Unknown action");
-                DateTime.TryParse(ctx.Q("end"), CultureInfo.InvariantCulture, DateTimeStyles.None, out var end);
+                var end = When(ctx.Q("end"));
                 string error = user == null ? "Error: du er ikke logget ind"
                     : blocked ? "Error: lokalet kan ikke bookes her"
                     : !CanBook(s, room, user) ? "Error: lokalet kan kun bookes af afdelingens beboere"
@@ -188,6 +188,14 @@ public static class NemLejeEndpoints
                 return Json(new FunctionRoomBookingAddResult { status = "Booking added", booking = booking });
             }
         });
+    }
+
+    /// <summary>Reads yyyy-MM-ddTHH:mm:ss; the client writes the time with its culture's separator, which may be '.'.</summary>
+    private static DateTime When(string text)
+    {
+        var parts = (text ?? "").Split('T', 2);
+        var normal = parts.Length == 2 ? parts[0] + "T" + parts[1].Replace('.', ':') : parts[0];
+        return DateTime.TryParse(normal, CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : default;
     }
 
     private static bool IsInternal(SeedRoom room, SeedUser user) =>
