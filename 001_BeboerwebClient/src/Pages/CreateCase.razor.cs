@@ -65,7 +65,7 @@ namespace Beboerweb.Client.Pages
         MatTheme createcaseThemeBtnGreen = new MatTheme() { Primary = "var(--color-green);", OnPrimary = "white" };
         MatTheme primaryThemeBtnGreen = new MatTheme() { Primary = "var(--mdc-theme-primary);", OnPrimary = "white" };
 
-        Regex regex = new Regex(@"^[\w-\.]+@([\w-]+\.)+[\w-]{2,4}$");
+        Regex regex = new Regex(@"^[\w\-\.]+@([\w\-]+\.)+[\w\-]{2,4}$");
 
         private List<ContentType> contentTypes;
         private IList<CaseText> caseTexts;
@@ -719,8 +719,9 @@ namespace Beboerweb.Client.Pages
                     builder.SetUpdatesAttributeName("value");
                     builder.OpenElement(30, "option");
                     // Placeholder option that is preselected and cannot be picked, so an untouched
-                    // required select fails browser validation.
-                    builder.AddAttribute(31, "value", "-");
+                    // required select fails browser validation (only an empty value counts as the
+                    // browser's placeholder; "-" passed as a choice).
+                    builder.AddAttribute(31, "value", "");
                     builder.AddAttribute(32, "selected", true);
                     builder.AddAttribute(33, "disabled", true);
                     builder.AddContent(34, CurrentLanguageHashtable["CHOOSE"]);
