@@ -55,6 +55,7 @@ public static class AccountEndpoints
                     {
                         var cpr = ctx.Q("cpr").Trim();
                         if (!Regex.IsMatch(cpr, @"^\d{6}-?\d{4}$")) return Results.BadRequest("Invalid CPR");
+                        cpr = cpr.Replace("-", ""); // kept as 10 digits: the consent page counts a CPR only at length 10
                         if (user.Member != null) user.Member.CprNo = cpr;
                         if (user.Tenant != null) user.Tenant.CprNo = cpr;
                     }
