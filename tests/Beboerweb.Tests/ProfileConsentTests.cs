@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using Beboerweb.Client.Custom_Components;
 using Beboerweb.Client.Pages;
@@ -10,6 +12,7 @@ using Bunit;
 using MatBlazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Http;
 using Xunit;
 using NemLeje = Beboerweb.Shared.Models.NemLeje;
 
@@ -22,6 +25,29 @@ namespace Beboerweb.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
 
+        public ProfileConsentTests()
+        {
+            // In the browser the client has one thread, so these pages' ConfigureAwait(false) continuations stay on it
+            // and may render. Here the stand-in's answers are awaited on the renderer's thread to keep it that way.
+            Services.AddScoped(sp => new HttpClient(new OneThread(Handler())) { BaseAddress = Host });
+            Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.PrimaryHandler = new OneThread(Handler())));
+        }
+
+        private class OneThread : DelegatingHandler
+        {
+            public OneThread(HttpMessageHandler inner) : base(inner) { }
+
+            private Task<HttpResponseMessage> Inner(HttpRequestMessage request, CancellationToken ct) => base.SendAsync(request, ct);
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken ct)
+                => Task.FromResult(Task.Run(async () =>
+                {
+                    var response = await Inner(request, ct);
+                    await response.Content.LoadIntoBufferAsync();
+                    return response;
+                }).GetAwaiter().GetResult());
+        }
+
         private Store Store => Server.Services.GetRequiredService<Store>();
 
         private static string T<TComponent>(IRenderedComponent<TComponent> page, string key) where TComponent : Beboerweb.Client.Custom_Components.Language.LanguageSettingsComponent
@@ -31,7 +57,10 @@ namespace Beboerweb.Tests
             => page.FindAll("button, a").Where(b => b.TextContent.Contains(text)).ElementAt(index).Click();
 
         private static void Expand<TComponent>(IRenderedComponent<TComponent> page, string title) where TComponent : IComponent
-            => page.FindAll(".mat-expansion-panel-summary").First(s => s.TextContent.Contains(title)).Click();
+        {
+            var summary = page.FindAll(".mat-expansion-panel-summary").First(s => s.TextContent.Contains(title));
+            if (summary.GetAttribute("aria-expanded") == "false") summary.Click();
+        }
 
         private static void ExpandAll<TComponent>(IRenderedComponent<TComponent> page) where TComponent : IComponent
         {
