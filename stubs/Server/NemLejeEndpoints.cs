@@ -379,11 +379,15 @@ public static class NemLejeEndpoints
                 var user = s.CurrentUser(ctx);
                 if (ctx.Q("info") == "all")
                 {
-                    var o = s.Data.SearchOptions;
+                    // A copy: the page shows one kind of place filter only when the other kinds are
+                    // empty, so the stand-in sends the kind named by Store.TenancyPlaces.
+                    var o = System.Text.Json.JsonSerializer.Deserialize<TenancySearchOptions>(System.Text.Json.JsonSerializer.Serialize(s.Data.SearchOptions, Store.Json), Store.Json);
                     var all = s.Data.Tenancies;
                     o.rent = new RentOptions { Min = (int)Math.Floor(all.Min(t => t.RentGross) / 100) * 100, Max = (int)Math.Ceiling(all.Max(t => t.RentGross) / 100) * 100 };
                     o.sqm = new sqmOption { Min = (int)all.Min(t => t.TenancySqm ?? 0), Max = (int)Math.Ceiling(all.Max(t => t.TenancySqm ?? 0)) };
-                    o.cities = all.Select(t => (t.ZipCity ?? "").Split(' ', 2).Last()).Distinct().OrderBy(c => c).Select(c => new cityOption { cityName = c }).ToList();
+                    o.cities = s.TenancyPlaces != "cities" ? new() : all.Select(t => (t.ZipCity ?? "").Split(' ', 2).Last()).Distinct().OrderBy(c => c).Select(c => new cityOption { cityName = c }).ToList();
+                    if (s.TenancyPlaces != "areas") o.areas = new();
+                    if (s.TenancyPlaces != "municipalities") o.municipalities = new();
                     return Json(o);
                 }
                 if (ctx.Q("set") == "eltevia")

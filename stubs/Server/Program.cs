@@ -11,6 +11,7 @@
 //   StandIn:ClientOrigins         origins allowed by CORS (default http://127.0.0.1:5000,http://localhost:5000)
 //   StandIn:SessionCookie         name of the session cookie (default standin_session)
 //   StandIn:SessionCookieHttpOnly default true
+//   StandIn:TenancyPlaces         the tenancy search's place filter: areas, municipalities or cities (default areas)
 using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -27,6 +28,7 @@ builder.Services.AddSingleton(_ =>
     var store = Store.Load(config["StandIn:Seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
     store.CookieName = config["StandIn:SessionCookie"] ?? store.CookieName;
     store.CookieHttpOnly = config.GetValue("StandIn:SessionCookieHttpOnly", true);
+    store.TenancyPlaces = config["StandIn:TenancyPlaces"] ?? store.TenancyPlaces;
     return store;
 });
 

@@ -305,9 +305,9 @@ namespace Beboerweb.Client.Pages
             }
 
             await wishlistClient.addOrRemoveFromWishList(t, addto).ConfigureAwait(false);
-            // Sets the card's status at once. The search below then replaces the whole result
-            // list.
-            searchResult.Tenancies.Where(x => x.TenancyNo == t.TenancyNo).ToList().ForEach(s =>
+            // Sets the card's status at once, on the map card (a copy from script) too. The search
+            // below then replaces the whole result list.
+            searchResult.Tenancies.Where(x => x.TenancyNo == t.TenancyNo).Append(t).ToList().ForEach(s =>
             {
                 // Removing clears WishListStatus, so the card falls back to the canwish button.
                 s.WishListStatus = addto ? "onwishlist" : null;
