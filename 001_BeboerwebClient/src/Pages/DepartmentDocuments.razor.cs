@@ -364,9 +364,9 @@ namespace Beboerweb.Client.Pages
         /// </summary>
         async Task GetDocuments()
         {
-            // The fetch uses the tenant's company and department numbers from the user container,
-            // not selectedDepartment.
-            documents = await departmentClient.GetDepartmentDocumentsFiltered(egusercontainer.Tenant.CompanyNo.Value, egusercontainer.Tenant.DepartmentNo, documentTypes);
+            // The fetch uses the company and department numbers of the department picked in the
+            // selector (selectedDepartment).
+            documents = await departmentClient.GetDepartmentDocumentsFiltered(selectedDepartment.CompanyNo, selectedDepartment.DepartmentNo, documentTypes);
             if (!string.IsNullOrEmpty(Category))
             {
                 // Where is used only for its side effect and is forced by ToList. It marks the
