@@ -107,7 +107,8 @@ public static class NemLejeEndpoints
             return Json(new NortecBookingsAndLinksWrapper
             {
                 Bookings = new NortecBookings { ServerId = "standin" },
-                link = new NortecLink { ServerId = "standin", Link = (s.Data.NortecLink ?? Store.Origin(ctx) + "/") + "?user=" + Uri.EscapeDataString(ctx.Q("fakeit")) }
+                // An empty NortecLink stands for a customer without a laundry account: no link.
+                link = new NortecLink { ServerId = "standin", Link = s.Data.NortecLink == "" ? "" : (s.Data.NortecLink ?? Store.Origin(ctx) + "/") + "?user=" + Uri.EscapeDataString(ctx.Q("fakeit")) }
             });
         });
 

@@ -148,9 +148,9 @@ namespace Beboerweb.Client.Pages
                 }
             }
 
-            // valueSet starts as an empty instance, so this detail block is rendered on the first
-            // load too. Only LocationChanged sets it to null.
-            if (valueSet != null)
+            // valueSet starts as an empty instance without raw values, so this detail block waits
+            // for a fetched set. LocationChanged sets it to null.
+            if (valueSet?.valuesRaw != null)
             {
                 builder.AddMarkupContent(30, "<h3>Detaljer for </h3>");
                 builder.OpenElement(31, "div");
@@ -178,6 +178,8 @@ namespace Beboerweb.Client.Pages
                 builder.CloseElement();
 
                 builder.OpenComponent<Chart>(46);
+                // Each fetch builds a config with a new canvas id, so each one gets its own Chart.
+                builder.SetKey(_config);
                 builder.AddAttribute(47, "Config", _config);
                 builder.AddComponentReferenceCapture(48, value => _chart = (Chart)value);
                 builder.CloseComponent();
@@ -313,7 +315,7 @@ namespace Beboerweb.Client.Pages
 
             // An empty type means the overview route, so the detail data is dropped. Otherwise the
             // detail set is fetched for the new route values.
-            if (type != "")
+            if (!string.IsNullOrEmpty(type))
             {
                 await GetValueSet();
             }
@@ -325,6 +327,7 @@ namespace Beboerweb.Client.Pages
             await UpdateView();
 
             loaded = true;
+            prepared = true;
             StateHasChanged();
         }
 

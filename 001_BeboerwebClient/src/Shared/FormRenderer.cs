@@ -78,8 +78,8 @@ namespace Beboerweb.Client.Shared
                             AddValueBinding(builder, 18, field);
                             foreach (var item in field.Values) {
                                 builder.OpenElement(21, "option");
-                                builder.AddAttribute(22, "value", item);
-                                builder.AddContent(23, item);
+                                builder.AddAttribute(22, "value", item.value);
+                                builder.AddContent(23, item.label);
                                 builder.CloseElement();
                             }
                             builder.CloseElement();
