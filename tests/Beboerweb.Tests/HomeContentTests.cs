@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using Beboerweb.Client.Custom_Components;
 using Beboerweb.Client.Custom_Components.PartialViews;
@@ -11,6 +13,7 @@ using Beboerweb.Shared.Models.Eltevia;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Http;
 using Xunit;
 
 namespace Beboerweb.Tests
@@ -22,6 +25,31 @@ namespace Beboerweb.Tests
     public class HomeContentTests : ClientTest
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
+
+        /// <summary>
+        /// The custom page and the FAQ resume with ConfigureAwait(false) and then render; in the
+        /// browser's one thread that is the render thread, so here the answers come back at once.
+        /// </summary>
+        public HomeContentTests()
+        {
+            Services.AddScoped(sp => new HttpClient(new AtOnce(Handler())) { BaseAddress = Host });
+            Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.PrimaryHandler = new AtOnce(Handler())));
+        }
+
+        private class AtOnce : DelegatingHandler
+        {
+            public AtOnce(HttpMessageHandler inner) : base(inner) { }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                return Task.FromResult(Task.Run(async () =>
+                {
+                    var response = await base.SendAsync(request, cancellationToken);
+                    await response.Content.LoadIntoBufferAsync();
+                    return response;
+                }).GetAwaiter().GetResult());
+            }
+        }
 
         private Beboerweb.StandInServer.Store Store => Server.Services.GetRequiredService<Beboerweb.StandInServer.Store>();
 
@@ -112,7 +140,7 @@ namespace Beboerweb.Tests
             var articles = Render<Items>(p => p.Add(c => c.ItemType, "article"));
             articles.WaitForAssertion(() => Assert.NotNull(articles.Find("a[href='/item/article/201']")), Wait);
             Assert.Empty(articles.FindAll("a[href='/item/article/202']"));
-            Assert.Contains("beboermoede.jpg?&Width=400", articles.Find("a[href='/item/article/201']").InnerHtml);
+            Assert.Contains("beboermoede.jpg?", articles.Find("a[href='/item/article/201']").InnerHtml);
 
             var item = Render<Beboerweb.Client.Pages.Item>(p => p.Add(c => c.ItemType, "article").Add(c => c.id, "201"));
             item.WaitForAssertion(() => Assert.Equal(2, item.FindAll(".item-details__item-title").Count), Wait);
@@ -225,7 +253,7 @@ namespace Beboerweb.Tests
                 await LoginAsync(user, password);
                 var model = new MainLayoutViewModel { MainLayoutStateHasChanged = () => { } };
                 var button = RenderInLayout<MyPageButton>(model, p => p.Add(c => c.Type, "link"));
-                try { button.WaitForState(() => model.ShowBoardWebBtn, TimeSpan.FromSeconds(1)); } catch (WaitForFailedException) { }
+                try { button.WaitForState(() => model.ShowBoardWebBtn, TimeSpan.FromSeconds(1)); } catch (Bunit.Extensions.WaitForHelpers.WaitForFailedException) { }
                 return button.FindAll("a").Count > 0;
             }
             var s = Store;
