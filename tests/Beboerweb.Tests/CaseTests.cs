@@ -27,7 +27,6 @@ namespace Beboerweb.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
 
-        private Beboerweb.StandInServer.Store Store => Server.Services.GetRequiredService<Beboerweb.StandInServer.Store>();
 
         /// <summary>Loads the translation table, as the layout does when the client starts.</summary>
         private async Task LoginAndLoadTranslationsAsync()

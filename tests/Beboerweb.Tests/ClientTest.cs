@@ -37,9 +37,11 @@ namespace Beboerweb.Tests
             Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.PrimaryHandler = Handler()));
         }
 
-        protected HttpMessageHandler Handler() => new CookieContainerHandler(Cookies) { InnerHandler = Server.Server.CreateHandler() };
+        protected HttpMessageHandler Handler() => new AnsweredAtOnce(new CookieContainerHandler(Cookies) { InnerHandler = Server.Server.CreateHandler() });
 
         protected T Get<T>() => Services.GetRequiredService<T>();
+
+        protected Beboerweb.StandInServer.Store Store => Server.Services.GetRequiredService<Beboerweb.StandInServer.Store>();
 
         protected IEnumerable<MatToast> Toasts => Get<IMatToaster>().Toasts;
 
@@ -50,6 +52,24 @@ namespace Beboerweb.Tests
         {
             base.Dispose(disposing);
             if (disposing) Server.Dispose();
+        }
+
+        /// <summary>
+        /// Answers each request before returning. In the browser the client has one thread, so the
+        /// pages' continuations after ConfigureAwait(false) stay on it and may render; here that
+        /// keeps them on the renderer's thread.
+        /// </summary>
+        private class AnsweredAtOnce : DelegatingHandler
+        {
+            public AnsweredAtOnce(HttpMessageHandler inner) : base(inner) { }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
+                => Task.FromResult(Task.Run(async () =>
+                {
+                    var response = await base.SendAsync(request, cancellationToken);
+                    await response.Content.LoadIntoBufferAsync();
+                    return response;
+                }).GetAwaiter().GetResult());
         }
 
         /// <summary>

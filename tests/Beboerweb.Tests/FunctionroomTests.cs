@@ -20,31 +20,6 @@ namespace Beboerweb.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-        public FunctionroomTests()
-        {
-            // The booking page awaits with ConfigureAwait(false) and then renders, which a browser's
-            // single thread allows; answering each request at once keeps the test on the renderer's thread.
-            Services.AddScoped(sp => new System.Net.Http.HttpClient(new AnsweredAtOnce(Handler())) { BaseAddress = Host });
-            Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.PrimaryHandler = new AnsweredAtOnce(Handler())));
-        }
-
-        private sealed class AnsweredAtOnce : System.Net.Http.DelegatingHandler
-        {
-            public AnsweredAtOnce(System.Net.Http.HttpMessageHandler inner) : base(inner) { }
-
-            protected override Task<System.Net.Http.HttpResponseMessage> SendAsync(System.Net.Http.HttpRequestMessage request, System.Threading.CancellationToken token)
-            {
-                var response = Task.Run(async () =>
-                {
-                    var r = await base.SendAsync(request, token);
-                    if (r.Content != null) await r.Content.LoadIntoBufferAsync();
-                    return r;
-                }).GetAwaiter().GetResult();
-                return Task.FromResult(response);
-            }
-        }
-
-        private Beboerweb.StandInServer.Store Store => Server.Services.GetRequiredService<Beboerweb.StandInServer.Store>();
 
         /// <summary>The first day on or after today + 30 that falls on the given weekday.</summary>
         private static DateTime Next(DayOfWeek day)

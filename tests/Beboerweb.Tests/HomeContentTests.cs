@@ -26,32 +26,6 @@ namespace Beboerweb.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
 
-        /// <summary>
-        /// The custom page and the FAQ resume with ConfigureAwait(false) and then render; in the
-        /// browser's one thread that is the render thread, so here the answers come back at once.
-        /// </summary>
-        public HomeContentTests()
-        {
-            Services.AddScoped(sp => new HttpClient(new AtOnce(Handler())) { BaseAddress = Host });
-            Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.PrimaryHandler = new AtOnce(Handler())));
-        }
-
-        private class AtOnce : DelegatingHandler
-        {
-            public AtOnce(HttpMessageHandler inner) : base(inner) { }
-
-            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-            {
-                return Task.FromResult(Task.Run(async () =>
-                {
-                    var response = await base.SendAsync(request, cancellationToken);
-                    await response.Content.LoadIntoBufferAsync();
-                    return response;
-                }).GetAwaiter().GetResult());
-            }
-        }
-
-        private Beboerweb.StandInServer.Store Store => Server.Services.GetRequiredService<Beboerweb.StandInServer.Store>();
 
         private IRenderedComponent<T> RenderInLayout<T>(MainLayoutViewModel model, Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : IComponent
             => Render<CascadingValue<MainLayoutViewModel>>(p => p.Add(c => c.Value, model).AddChildContent<T>(parameters ?? (_ => { })))

@@ -25,30 +25,6 @@ namespace Beboerweb.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
 
-        public ProfileConsentTests()
-        {
-            // In the browser the client has one thread, so these pages' ConfigureAwait(false) continuations stay on it
-            // and may render. Here the stand-in's answers are awaited on the renderer's thread to keep it that way.
-            Services.AddScoped(sp => new HttpClient(new OneThread(Handler())) { BaseAddress = Host });
-            Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.PrimaryHandler = new OneThread(Handler())));
-        }
-
-        private class OneThread : DelegatingHandler
-        {
-            public OneThread(HttpMessageHandler inner) : base(inner) { }
-
-            private Task<HttpResponseMessage> Inner(HttpRequestMessage request, CancellationToken ct) => base.SendAsync(request, ct);
-
-            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken ct)
-                => Task.FromResult(Task.Run(async () =>
-                {
-                    var response = await Inner(request, ct);
-                    await response.Content.LoadIntoBufferAsync();
-                    return response;
-                }).GetAwaiter().GetResult());
-        }
-
-        private Store Store => Server.Services.GetRequiredService<Store>();
 
         private static string T<TComponent>(IRenderedComponent<TComponent> page, string key) where TComponent : Beboerweb.Client.Custom_Components.Language.LanguageSettingsComponent
             => page.Instance.CurrentLanguageHashtable[key].ToString();

@@ -45,7 +45,6 @@ namespace Beboerweb.Tests
             public Task OpenDownloadableFileInNewWindowAsync(string absoluteUri, string contentType) => throw new NotSupportedException();
         }
 
-        private Beboerweb.StandInServer.Store Store => Server.Services.GetRequiredService<Beboerweb.StandInServer.Store>();
 
         private async Task<IRenderedComponent<T>> Open<T>(Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : Beboerweb.Client.Custom_Components.Language.LanguageSettingsComponent
         {

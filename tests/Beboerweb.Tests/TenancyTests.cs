@@ -51,7 +51,6 @@ namespace Beboerweb.Tests
             Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.AdditionalHandlers.Add(new Recorder(sent))));
         }
 
-        private Store Store => Server.Services.GetRequiredService<Store>();
 
         private static string[] Addresses(IRenderedComponent<SearchTenancies> page) =>
             page.FindAll(".search-results .search-card h4").Select(h => h.TextContent.Trim()).ToArray();
@@ -322,7 +321,7 @@ namespace Beboerweb.Tests
                 Task.FromResult(values.GetValueOrDefault((string)invocation.Arguments[0], new List<string>()));
         }
 
-        /// <summary>Notes each request URL and answers it before returning.</summary>
+        /// <summary>Notes each request URL.</summary>
         private class Recorder : DelegatingHandler
         {
             private readonly List<string> urls;
@@ -335,15 +334,7 @@ namespace Beboerweb.Tests
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
             {
                 lock (urls) urls.Add(request.RequestUri.PathAndQuery);
-                // Answered at once, as on the browser's single thread, so the pages' continuations
-                // after ConfigureAwait(false) stay on the renderer's thread.
-                var response = Task.Run(async () =>
-                {
-                    var r = await base.SendAsync(request, cancellationToken);
-                    await r.Content.LoadIntoBufferAsync();
-                    return r;
-                }).GetAwaiter().GetResult();
-                return Task.FromResult(response);
+                return base.SendAsync(request, cancellationToken);
             }
         }
     }
