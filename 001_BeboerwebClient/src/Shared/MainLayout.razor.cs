@@ -63,7 +63,7 @@ namespace Beboerweb.Client.Shared
                 // Login and password-renewal pages get the bare Body with no header, menu,
                 // redirect guard or consent component, so the guard cannot bounce the login page
                 // to itself.
-                if (!navigationManager.Uri.Contains("/Login") && !navigationManager.Uri.Contains("/RenewPassword"))
+                if (!navigationManager.Uri.Contains("/Login", StringComparison.OrdinalIgnoreCase) && !navigationManager.Uri.Contains("/RenewPassword"))
                 {
                     __builder2.AddContent(4, "        ");
                     // This guard is rendered before the header so an unauthenticated visitor is
