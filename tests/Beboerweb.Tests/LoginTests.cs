@@ -30,34 +30,7 @@ namespace Beboerweb.Tests
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
         private const string ReturnCookie = "redirectOnLoginUrl";
 
-        /// <summary>
-        /// Login's start (without a token) and its first-time request end with StateHasChanged after
-        /// a ConfigureAwait(false): harmless on the browser's one thread, but bUnit's dispatcher
-        /// refuses it from a pool thread. So here each answer of the stand-in is read in full
-        /// before the call returns, and the page's code goes on where it was.
-        /// </summary>
-        public LoginTests()
-        {
-            Services.AddScoped(sp => new HttpClient(new AnsweredAtOnce { InnerHandler = Handler() }) { BaseAddress = Host });
-            Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.AdditionalHandlers.Add(new AnsweredAtOnce())));
-        }
-
-        private class AnsweredAtOnce : DelegatingHandler
-        {
-            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
-            {
-                var response = Task.Run(async () =>
-                {
-                    var answer = await base.SendAsync(request, cancellationToken);
-                    await answer.Content.LoadIntoBufferAsync();
-                    return answer;
-                }).GetAwaiter().GetResult();
-                return Task.FromResult(response);
-            }
-        }
-
         private NavigationManager Nav => Get<NavigationManager>();
-        private Store Store => Server.Services.GetRequiredService<Store>();
 
         /// <summary>Renders a page with the Danish texts loaded (the table is shared by all tests).</summary>
         private async Task<IRenderedComponent<T>> Open<T>(Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : LanguageSettingsComponent
