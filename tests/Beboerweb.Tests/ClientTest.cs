@@ -48,6 +48,14 @@ namespace Beboerweb.Tests
         protected Task<Beboerweb.Shared.Models.NemLeje.EgUserContainer> LoginAsync(string user = "tenant@example.com", string password = "Test1234!")
             => Get<TenantClient>().LoginAsync(user, password, false);
 
+        /// <summary>Renders a page with the Danish texts loaded (the table is shared by all tests).</summary>
+        protected async Task<IRenderedComponent<T>> Open<T>(Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : Beboerweb.Client.Custom_Components.Language.LanguageSettingsComponent
+        {
+            var page = Render<T>(parameters ?? (_ => { }));
+            await page.InvokeAsync(() => page.Instance.SetLanguageAsync(Beboerweb.Shared.Translations.Languages.Language.DA, Get<Blazored.SessionStorage.ISessionStorageService>(), Get<HttpClient>()));
+            return page;
+        }
+
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);

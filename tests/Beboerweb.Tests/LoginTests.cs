@@ -32,14 +32,6 @@ namespace Beboerweb.Tests
 
         private NavigationManager Nav => Get<NavigationManager>();
 
-        /// <summary>Renders a page with the Danish texts loaded (the table is shared by all tests).</summary>
-        private async Task<IRenderedComponent<T>> Open<T>(Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : LanguageSettingsComponent
-        {
-            var page = Render<T>(parameters ?? (_ => { }));
-            await page.InvokeAsync(() => page.Instance.SetLanguageAsync(Language.DA, Get<ISessionStorageService>(), Get<HttpClient>()));
-            return page;
-        }
-
         /// <summary>A page (Body) inside the client's own layout, at the given address.</summary>
         private IRenderedComponent<MainLayout> InLayout(string url, RenderFragment body = null)
         {

@@ -46,13 +46,6 @@ namespace Beboerweb.Tests
         }
 
 
-        private async Task<IRenderedComponent<T>> Open<T>(Action<ComponentParameterCollectionBuilder<T>> parameters = null) where T : Beboerweb.Client.Custom_Components.Language.LanguageSettingsComponent
-        {
-            var page = Render<T>(parameters ?? (_ => { }));
-            await page.InvokeAsync(() => page.Instance.SetLanguageAsync(Language.DA, Get<ISessionStorageService>(), Get<HttpClient>()));
-            return page;
-        }
-
         /// <summary>Acts on an element found anew, again if a late render replaced its handler meanwhile.</summary>
         private static void Act(Action action)
         {

@@ -71,8 +71,7 @@ namespace Beboerweb.Tests
         /// <summary>Renders a page with the Danish texts the layout would have loaded.</summary>
         private async Task<IRenderedComponent<T>> Open<T>() where T : LanguageSettingsComponent
         {
-            var page = Render<T>();
-            await page.InvokeAsync(() => page.Instance.SetLanguageAsync(Language.DA, Get<ISessionStorageService>(), Get<HttpClient>()));
+            var page = await base.Open<T>(null);
             await page.InvokeAsync(() => page.Instance.StateHasChangedExternal());
             return page;
         }
