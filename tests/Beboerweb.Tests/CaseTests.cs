@@ -110,6 +110,12 @@ namespace Beboerweb.Tests
             var reloaded = Render<CasePage>(p => p.Add(x => x.id, "1001"));
             reloaded.WaitForAssertion(() => Assert.Contains("Her er et billede af vandhanen.", reloaded.Markup), Wait);
             Assert.Contains("hane.jpg", reloaded.Markup);
+
+            Store.Data.Cases.Single(c => c.Id == 1001).FormMetaData.Fields.Single(f => f.SystemName == "MayEnter").Value = null;
+            var unticked = Render<CasePage>(p => p.Add(x => x.id, "1001"));
+            unticked.WaitForAssertion(() => unticked.FindAll(".case__accordion-first .mat-expansion-panel-summary")[0].Click(), Wait);
+            unticked.WaitForAssertion(() => Assert.Contains("Dryppende vandhane", unticked.Markup), Wait);
+            Assert.Empty(unticked.FindAll(".fa-check"));
         }
 
         [Fact]

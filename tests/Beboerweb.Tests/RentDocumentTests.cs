@@ -163,7 +163,8 @@ namespace Beboerweb.Tests
             Assert.Equal(new[] { "Skovbrynet", "Havnefronten" }, picker.QuerySelectorAll("label").Skip(1).Select(l => l.TextContent.Trim()));
 
             Settle(page, () => page.FindAll("fieldset").First(f => f.TextContent.Contains("Vælg afdeling")).QuerySelectorAll("input[type=checkbox]")[1].Change(true), () => Assert.Contains("Husorden_Havnefronten.pdf", page.FindAll("a.mat-list-item[title]").Select(a => a.GetAttribute("title"))));
-            Assert.DoesNotContain("Husorden_Skovbrynet.pdf", page.FindAll("a.mat-list-item[title]").Select(a => a.GetAttribute("title")));
+            Assert.Equal(new[] { "Budget_2027.pdf", "Husorden_Havnefronten.pdf" }, page.FindAll("a.mat-list-item[title]").Select(a => a.GetAttribute("title")).OrderBy(t => t));
+            Assert.Contains("Regnskab og budget", page.FindAll(".filter-dropdown label").Select(l => l.TextContent.Trim()));
         }
 
         [Fact]

@@ -41,6 +41,7 @@ namespace Beboerweb.Client.Pages
         private EgUserContainer egusercontainer = new EgUserContainer();
 
         private List<DepartmentDocumentType> documentTypes = new List<DepartmentDocumentType>();
+        private List<DepartmentDocumentType> allDocumentTypes = new List<DepartmentDocumentType>();
         private List<DepartmentDocumentNiceFile> documents = new List<DepartmentDocumentNiceFile>();
         private List<DepartmentDocumentNiceFile> documentsSelected = new List<DepartmentDocumentNiceFile>();
 
@@ -286,7 +287,7 @@ namespace Beboerweb.Client.Pages
                 categoryLabel = CurrentLanguageHashtable["CHOOSECATEGORY"].ToString();
                 userDepartments = await departmentClient.GetUserTenantDepartments(egusercontainer);
                 selectedDepartment = userDepartments.First();
-                documentTypes = await departmentClient.GetDepartmentDocumentTypes();
+                documentTypes = allDocumentTypes = await departmentClient.GetDepartmentDocumentTypes();
                 if (!string.IsNullOrEmpty(Category))
                 {
                     // Only the first type whose name equals Category is marked selected.
@@ -300,9 +301,6 @@ namespace Beboerweb.Client.Pages
                     }
                     categoryLabel = "1 " + CurrentLanguageHashtable["CHOSENCATEGORIES"].ToString();
                 }
-                // Must run after documentTypes is loaded, because the types are passed to the
-                // filtered fetch.
-                await GetDocuments();
                 var settings = await settingsClient.GetSettings();
                 try
                 {
@@ -314,38 +312,9 @@ namespace Beboerweb.Client.Pages
                 {
                 }
 
-                if (hideEmptyDocumentCategories)
-                {
-                    List<DepartmentDocumentType> types = new List<DepartmentDocumentType>();
-
-
-                    // Empty categories are only pruned when both types and documents exist.
-                    // Otherwise the full type list is kept.
-                    if (documentTypes.Any() && documents.Any())
-                    {
-
-
-                        foreach (var dt in documentTypes)
-                        {
-                            // A type counts as non-empty only if some document has its TypeName
-                            // and a non-blank PrettyTypeName.
-                            if (documents.Where(d => d.TypeName == dt.name && !string.IsNullOrWhiteSpace(d.PrettyTypeName)).Any())
-                            {
-                                types.Add(dt);
-                            }
-                        }
-
-
-                        // If no type would survive, the original list is kept so the category
-                        // selector never ends up empty.
-                        if (types.Any())
-                        {
-                            documentTypes = types;
-                        }
-                    }
-
-
-                }
+                // Must run after documentTypes and the setting are loaded, because the types are
+                // passed to the filtered fetch and then trimmed to the department's categories.
+                await GetDocuments();
             }
 
             // Set loaded and re-render before calling JS, so the "headerme" element is in the DOM
@@ -359,14 +328,48 @@ namespace Beboerweb.Client.Pages
 
 
         /// <summary>
-        /// Refetches the documents and rebuilds documentsSelected. When Category is set, only that
-        /// category is shown.
+        /// Refetches the documents with all types, trims the offered categories to this department's
+        /// when the setting asks for it, and rebuilds documentsSelected. When Category is set, only
+        /// that category is shown.
         /// </summary>
         async Task GetDocuments()
         {
             // The fetch uses the company and department numbers of the department picked in the
             // selector (selectedDepartment).
+            documentTypes = allDocumentTypes;
             documents = await departmentClient.GetDepartmentDocumentsFiltered(selectedDepartment.CompanyNo, selectedDepartment.DepartmentNo, documentTypes);
+            if (hideEmptyDocumentCategories)
+            {
+                List<DepartmentDocumentType> types = new List<DepartmentDocumentType>();
+
+
+                // Empty categories are only pruned when both types and documents exist.
+                // Otherwise the full type list is kept.
+                if (documentTypes.Any() && documents.Any())
+                {
+
+
+                    foreach (var dt in documentTypes)
+                    {
+                        // A type counts as non-empty only if some document has its TypeName
+                        // and a non-blank PrettyTypeName.
+                        if (documents.Where(d => d.TypeName == dt.name && !string.IsNullOrWhiteSpace(d.PrettyTypeName)).Any())
+                        {
+                            types.Add(dt);
+                        }
+                    }
+
+
+                    // If no type would survive, the original list is kept so the category
+                    // selector never ends up empty.
+                    if (types.Any())
+                    {
+                        documentTypes = types;
+                    }
+                }
+
+
+            }
             if (!string.IsNullOrEmpty(Category))
             {
                 // Where is used only for its side effect and is forced by ToList. It marks the
