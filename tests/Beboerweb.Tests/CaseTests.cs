@@ -113,8 +113,9 @@ namespace Beboerweb.Tests
 
             Store.Data.Cases.Single(c => c.Id == 1001).FormMetaData.Fields.Single(f => f.SystemName == "MayEnter").Value = null;
             var unticked = Render<CasePage>(p => p.Add(x => x.id, "1001"));
-            unticked.WaitForAssertion(() => unticked.FindAll(".case__accordion-first .mat-expansion-panel-summary")[0].Click(), Wait);
-            unticked.WaitForAssertion(() => Assert.Contains("Dryppende vandhane", unticked.Markup), Wait);
+            unticked.WaitForAssertion(() => Assert.Equal(3, unticked.FindAll(".case__accordion-first .mat-expansion-panel-summary").Count), Wait);
+            unticked.FindAll(".case__accordion-first .mat-expansion-panel-summary")[0].Click();
+            Assert.Contains("Dryppende vandhane", unticked.Markup);
             Assert.Empty(unticked.FindAll(".fa-check"));
         }
 
