@@ -19,8 +19,9 @@ public static class AccountEndpoints
     {
         var log = app.Services.GetRequiredService<ILoggerFactory>().CreateLogger("StandIn.Mail");
 
-        app.MapGet(P + "userhandlerintranet.ashx", (HttpContext ctx, Store s) =>
+        app.MapMethods(P + "userhandlerintranet.ashx", new[] { "GET", "POST" }, async (HttpContext ctx, Store s) =>
         {
+            if (ctx.Request.HasFormContentType) await ctx.Request.ReadFormAsync();
             lock (s.Gate)
             {
                 var action = ctx.Q("action").ToLowerInvariant();
@@ -36,8 +37,9 @@ public static class AccountEndpoints
             }
         });
 
-        app.MapGet(P + "userhandler.ashx", (HttpContext ctx, Store s) =>
+        app.MapMethods(P + "userhandler.ashx", new[] { "GET", "POST" }, async (HttpContext ctx, Store s) =>
         {
+            if (ctx.Request.HasFormContentType) await ctx.Request.ReadFormAsync();
             lock (s.Gate)
             {
                 var user = s.CurrentUser(ctx);
@@ -45,9 +47,8 @@ public static class AccountEndpoints
                 if (action == "updateuser")
                 {
                     if (user == null) return Results.Unauthorized();
-                    if (ctx.Has("password"))
+                    if (Field(ctx, "password") is { } pw)
                     {
-                        var pw = ctx.Q("password");
                         if (pw.Length < 8) return Results.BadRequest("Password too short");
                         user.Password = pw;
                     }
@@ -221,10 +222,14 @@ public static class AccountEndpoints
         });
     }
 
+    /// <summary>A value from the posted form or else the query (an .ashx handler's Request[key] reads both); null when neither has it.</summary>
+    private static string Field(HttpContext ctx, string key) =>
+        ctx.Request.HasFormContentType && ctx.Request.Form.TryGetValue(key, out var value) ? value.ToString() : ctx.Has(key) ? ctx.Q(key) : null;
+
     private static EgUserContainer Login(HttpContext ctx, Store s)
     {
-        var name = ctx.Q("user");
-        var password = ctx.Q("password");
+        var name = Field(ctx, "user") ?? "";
+        var password = Field(ctx, "password") ?? "";
         SeedUser user = null;
         string token = null;
         if (name == "tokenLogin")

@@ -214,8 +214,10 @@ namespace Beboerweb.Tests
             button.WaitForAssertion(() => Assert.NotNull(button.Find("a.menu-bar-link")), Wait);
             Assert.True(model.ShowBoardWebBtn);
             button.Find("a.menu-bar-link").Click();
-            button.WaitForAssertion(() => Assert.StartsWith("https://bestyrelsesweb.example//MyPage/Account/ExternalLoginRedirect?username=100002&password=", Get<NavigationManager>().Uri), Wait);
-            Assert.EndsWith("&ReturnUrl=%2FMyPage%23%2F#/", Get<NavigationManager>().Uri);
+            button.WaitForAssertion(() => Assert.Single(JSInterop.Invocations["navigateByPost"]), Wait);
+            var post = JSInterop.Invocations["navigateByPost"].Single().Arguments;
+            Assert.Equal("https://bestyrelsesweb.example//MyPage/Account/ExternalLoginRedirect?ReturnUrl=%2FMyPage%23%2F#/", post[0]);
+            Assert.Equal(new Dictionary<string, string> { ["username"] = "100002", ["password"] = user.PasswordEnc }, post[1]);
         }
 
         [Fact]

@@ -70,6 +70,18 @@ namespace Beboerweb.Tests
 
         private string LastLink(string to) => Store.Mails.Last(m => m.To == to).Link;
 
+        /// <summary>Keeps the address of each request the client sends.</summary>
+        private sealed class Addresses : DelegatingHandler
+        {
+            public readonly List<Uri> Sent = new List<Uri>();
+            public Addresses(HttpMessageHandler inner) : base(inner) { }
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
+            {
+                Sent.Add(request.RequestUri);
+                return base.SendAsync(request, cancellationToken);
+            }
+        }
+
         private async Task PasswordLogIn<T>(IRenderedComponent<T> page, string user, string password) where T : class, IComponent
         {
             Button(page, "Log ind med interessentnummer og adgangskode").Click();
@@ -116,6 +128,8 @@ namespace Beboerweb.Tests
         [Fact]
         public async Task ForgottenPasswordMailLetsTheUserSetANewOne()
         {
+            var addresses = new Addresses(Handler());
+            Services.AddScoped(_ => new HttpClient(addresses) { BaseAddress = Host });
             var login = await Open<Login>();
             Button(login, "Log ind med interessentnummer og adgangskode").Click();
             Button(login, "Glemt adgangskode?").Click();
@@ -135,6 +149,10 @@ namespace Beboerweb.Tests
 
             Assert.False((await LoginAsync("member@example.com", "Member1234!")).IsLoggedIn);
             Assert.True((await LoginAsync("member@example.com", "Fornyet12!")).IsLoggedIn);
+
+            // The token and the passwords travel in the request body, never in an address.
+            Assert.Contains(addresses.Sent, u => u.Query.Contains("action=login"));
+            Assert.DoesNotContain(addresses.Sent, u => u.Query.Contains("password"));
         }
 
         [Fact]

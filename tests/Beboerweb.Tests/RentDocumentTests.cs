@@ -117,6 +117,16 @@ namespace Beboerweb.Tests
         }
 
         [Fact]
+        public async Task AllMonthsTakeAMonthWithoutRentLines()
+        {
+            await LoginAsync();
+            foreach (var line in Store.Data.Users.Single(u => u.Email == "tenant@example.com").Rents) line.ToMonth ??= 2; // the tenancy ends in two months
+            var months = await Get<TenantClient>().GetTenantRentAll();
+            Assert.Equal(8, months.Count);
+            Assert.Equal((0d, 0d), (months[0][0].MonthTotal, months[0][0].MonthStatus));
+        }
+
+        [Fact]
         public async Task UpcomingMonthsFollowTheCapOfUpcomingMonthsMaxAmount()
         {
             await LoginAsync();

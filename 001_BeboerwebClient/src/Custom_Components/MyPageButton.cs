@@ -118,9 +118,10 @@ namespace Beboerweb.Client.Custom_Components {
 
             var bwUrl = settings["BestyrelsesWebUrl"].ToString();
 
-            var url = $"{bwUrl}//MyPage/Account/ExternalLoginRedirect?username={user.InternetNo}&password={user.PasswordEnc}&ReturnUrl=%2FMyPage%23%2F#/";
+            var url = $"{bwUrl}//MyPage/Account/ExternalLoginRedirect?ReturnUrl=%2FMyPage%23%2F#/";
 
-            navigationManager.NavigateTo(url);
+            // The credentials go in the body of a posted form, not in the address.
+            await jsRuntime.InvokeVoidAsync("navigateByPost", url, new Dictionary<string, string> { ["username"] = user.InternetNo, ["password"] = user.PasswordEnc });
         }
     }
 }

@@ -103,13 +103,6 @@ namespace Beboerweb.Client.Pages
                     
                     await SetInsightsUserContextAsync(egusercontainer);
 
-                    var redirectUrl = await CookieService.GetRedirectOnLoginUrlFromCookieAsync(jsRuntime);
-                    if (redirectUrl != null)
-                    {
-                       
-                        await CookieService.ClearRedirectOnLoginCookieAsync(jsRuntime);
-                    }
-
                 }
                 else
                 {

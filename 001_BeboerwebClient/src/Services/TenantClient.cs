@@ -270,7 +270,7 @@ namespace Beboerweb.Client.Services
                 double monthTotal = 0;
                 double monthStatus = 0;
                 var currentPeriod = "";
-                foreach (var item in result)
+                foreach (var item in result.Where(r => r.Rents.Any()))
                 {
                     if (item.Rents[0].Type != 950)
                     {
@@ -279,9 +279,12 @@ namespace Beboerweb.Client.Services
                     monthStatus += item.Rents[0].Amount;
                     currentPeriod = item.Rents[0].Period;
                 }
-                result[0].MonthStatus = monthStatus;
-                result[0].MonthTotal = monthTotal;
-                result[0].MonthPeriod = currentPeriod;
+                if (result.Any())
+                {
+                    result[0].MonthStatus = monthStatus;
+                    result[0].MonthTotal = monthTotal;
+                    result[0].MonthPeriod = currentPeriod;
+                }
 
                 returnvalue.Add(result);
 
@@ -368,8 +371,8 @@ namespace Beboerweb.Client.Services
 
         public async Task<bool> updatePassword(string password)
         {
-            var url = $"/n/DirectProviders/Userhandler.ashx?action=updateuser&password={EncodeQueryValue(password)}";
-            var response = await _client.GetAsync(url);
+            var url = "/n/DirectProviders/Userhandler.ashx?action=updateuser";
+            var response = await _client.PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string> { ["password"] = password }));
             return response.IsSuccessStatusCode;
         }
 
@@ -499,9 +502,11 @@ namespace Beboerweb.Client.Services
             var retval = new EgUserContainer();
             try
             {
-                var logonRequest = "/n/DirectProviders/userhandlerIntranet.ashx?action=login&user=" + EncodeQueryValue(username) + "&password=" + EncodeQueryValue(password);
+                var logonRequest = "/n/DirectProviders/userhandlerIntranet.ashx?action=login";
                 if (tokenExtendedTime) { logonRequest = logonRequest + "&toext=true"; }
-                retval = await _client.GetFromJsonAsync<EgUserContainer>(logonRequest);
+                var credentials = new FormUrlEncodedContent(new Dictionary<string, string> { ["user"] = username, ["password"] = password });
+                var response = await _client.PostAsync(logonRequest, credentials);
+                retval = await response.EnsureSuccessStatusCode().Content.ReadFromJsonAsync<EgUserContainer>();
                 if (retval.PasswordEnc != null)
                 {
                     retval.fetchTime = DateTime.Now;

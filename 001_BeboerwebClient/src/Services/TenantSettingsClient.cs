@@ -33,7 +33,7 @@ namespace Beboerweb.Client.Services
             }
             catch (System.Exception e)
             {
-                logger.LogError(e.Message, e);
+                logger.LogError(e, e.Message);
             }
 
             return settings;

@@ -67,6 +67,7 @@ namespace Beboerweb.Client.Services.tenants
                 }
 
                 var response = await client.GetAsync("/tenantresource");
+                response.EnsureSuccessStatusCode();
                 var tenant = await response.Content.ReadFromJsonAsync<BasicElteviaTenant>();
 
                 cachedTenant = tenant;

@@ -39,6 +39,25 @@
         }
     };
 
+    // ---------- Navigation ----------
+    // Opens url by posting a hidden form with the given fields, so they travel in the body.
+    window.navigateByPost = function (url, fields) {
+        var form = document.createElement("form");
+        form.method = "post";
+        form.action = url;
+        form.style.display = "none";
+        for (var name in fields || {}) {
+            var input = document.createElement("input");
+            input.type = "hidden";
+            input.name = name;
+            input.value = fields[name] === null || fields[name] === undefined ? "" : String(fields[name]);
+            form.appendChild(input);
+        }
+        document.body.appendChild(form);
+        form.submit();
+        return null;
+    };
+
     // ---------- Local storage ----------
     window.SaveToLocalStorage = function (key, value) {
         try { localStorage.setItem(key, value); } catch (e) { console.log("SaveToLocalStorage failed", e); }
