@@ -103,6 +103,29 @@ namespace Beboerweb.Tests
         }
 
         [Fact]
+        public async Task KeepFocusTileNeedsTheSettingAndTheCredentialsAndTheHomePageShowsEitherWay()
+        {
+            var s = Store;
+            s.Data.Settings.Remove("hasKeepFokus");
+            await LoginAsync();
+            var home = Render<MenuNavigationItems>();
+            home.WaitForAssertion(() => Assert.NotNull(home.Find("a[href='/rent']")), Wait);
+
+            // The setting is on, but the customer has no KeepFocus credentials: the tile goes.
+            s.Data.Navigation.Add(new MenuNavigationItem { ID = 93, ParentId = 1, Title = "KFforbrugsso", Url = "https://kf.example/?key={user_key}", Icon = "fa-bolt" });
+            s.Data.Settings["hasKeepFokus"] = "true";
+            s.Data.Settings["KFnavigationItemIdSP"] = "93";
+            SessionStorage.Clear();
+            await LoginAsync();
+            var again = Render<MenuNavigationItems>();
+            again.WaitForAssertion(() =>
+            {
+                Assert.NotNull(again.Find("a[href='/rent']"));
+                Assert.Empty(again.FindAll("a[href^='https://kf.example/']"));
+            }, Wait);
+        }
+
+        [Fact]
         public async Task NewsAndArticlesListTheItemsAndOneItemShowsTextAndFiles()
         {
             await LoginAsync();
@@ -150,6 +173,21 @@ namespace Beboerweb.Tests
             Assert.Equal("faq/fællesområder", Uri.UnescapeDataString(Get<NavigationManager>().ToBaseRelativePath(Get<NavigationManager>().Uri)));
             faq.WaitForAssertion(() => Assert.Equal(new[] { "Hvordan lejer jeg selskabslokalet?", "Må jeg grille på altanen?" },
                 faq.FindAll(".faq__accordion h2").Select(h => h.TextContent)), Wait);
+        }
+
+        [Fact]
+        public async Task FaqLeftForAnotherPageLoadsNothingMore()
+        {
+            await LoginAsync();
+            var faq = Render<KnowledgeBaseList>(p => p.Add(c => c.ItemCategory, "husleje"));
+            faq.WaitForAssertion(() => Assert.NotEmpty(faq.FindAll(".faq__accordion h2")), Wait);
+            var left = faq.Instance;
+            Assert.NotNull(left.ItemCategoryId);
+
+            await DisposeComponentsAsync();
+            left.ItemCategoryId = null;
+            Get<NavigationManager>().NavigateTo("/rent");
+            Assert.Null(left.ItemCategoryId);
         }
 
         [Fact]

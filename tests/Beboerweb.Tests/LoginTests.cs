@@ -221,6 +221,28 @@ namespace Beboerweb.Tests
             }
         }
 
+        [Fact]
+        public async Task LanguageSwitchRedrawsEveryTranslatedPartOfThePage()
+        {
+            try
+            {
+                await Open<Login>();
+                await LoginAsync();
+                var layout = InLayout("/", b => { b.OpenComponent<RenewPassword>(0); b.CloseComponent(); });
+                Sees(layout, "Kære");
+                Sees(layout, "Opret ny adgangskode");
+                var renew = layout.FindComponent<RenewPassword>();
+                await renew.InvokeAsync(() => renew.Instance.SetLanguageAsync(Language.EN, Get<ISessionStorageService>(), Get<HttpClient>()));
+                Sees(layout, "Dear");
+                Sees(layout, "Create new password");
+            }
+            finally
+            {
+                var page = Render<Login>();
+                await page.InvokeAsync(() => page.Instance.SetLanguageAsync(Language.DA, Get<ISessionStorageService>(), Get<HttpClient>()));
+            }
+        }
+
         // ----- the rules these rest on -----
 
         [Fact]

@@ -222,10 +222,10 @@ namespace Beboerweb.Client.Pages
                 {
                     LoadCategories();
                 }
+                // Navigation within the component does not re-run initialization. Later route changes
+                // reload through this handler, which reads ItemCategory as it stands at that moment.
+                navigationManager.LocationChanged += LocationChanged;
             }
-            // Navigation within the component does not re-run initialization. Later route changes
-            // reload through this handler, which reads ItemCategory as it stands at that moment.
-            navigationManager.LocationChanged += LocationChanged;
 
 
 
@@ -285,6 +285,12 @@ namespace Beboerweb.Client.Pages
             {
                 LoadCategories();
             }
+        }
+
+        public override void Dispose()
+        {
+            navigationManager.LocationChanged -= LocationChanged;
+            base.Dispose();
         }
     }
 }

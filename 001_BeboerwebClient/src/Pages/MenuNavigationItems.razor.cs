@@ -89,7 +89,7 @@ namespace Beboerweb.Client.Pages
                         }
                         else
                         {
-                            string target = childItem.Url != null && childItem.Url.Contains("https") ? "'_blank'" : string.Empty;
+                            string target = childItem.Url != null && childItem.Url.Contains("https") ? "_blank" : string.Empty;
 
                             builder.OpenElement(19, "a");
                             builder.AddAttribute(20, "href", childItem.Url);
@@ -172,7 +172,7 @@ namespace Beboerweb.Client.Pages
 
         private async Task SetupKFDataAsync(EgUserContainer egUserContainer, List<MenuNavigationItem> menuNavigationItems)
         {
-            hasKeepFokus = settings["hasKeepFokus"].ToString() == "true";
+            hasKeepFokus = settings["hasKeepFokus"]?.ToString() == "true";
 
             if (!hasKeepFokus)
                 return;

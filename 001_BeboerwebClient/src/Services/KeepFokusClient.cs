@@ -96,6 +96,7 @@ namespace Beboerweb.Client.Services
         public async Task<bool> UpdateLeasePeriods(EgUserContainer egUserContainer, KeepFokusApiKeyInfo apikeyinfo)
         {
             bool updateOk = false;
+            if (apikeyinfo?.result?.user == null) { return updateOk; }
             int customer_id = apikeyinfo.result.user.customer_id;
             string apikey = apikeyinfo.result.apiKey;
             string url = _apibase + "/lease_periods?customer_id=" + customer_id.ToString() + "&add_only=false";

@@ -133,7 +133,7 @@ namespace Beboerweb.Client.Services
                 var entriesToBeFilled = translationTagListEntries.Where(t=>t.setname == "default-EN");
                 foreach (var entry in entriesToBeFilled)
                 {
-                    filteredTags.Add(entry.tag, entry.value);
+                    filteredTags[entry.tag] = entry.value;
 
                 }
 
@@ -161,9 +161,6 @@ namespace Beboerweb.Client.Services
 
         public async Task<DataTable> getTagsFromBlob()
         {
-            Encoding utf8 = Encoding.UTF8;
-            Encoding ascii = Encoding.ASCII;
-
             // translation data
             string url = "https://translation-storage.example/translation/tags.txt";
 
@@ -192,15 +189,11 @@ namespace Beboerweb.Client.Services
                     {
                         fields[i] = null;
                     }
-                    else
-                    {
-                        fields[i] = utf8.GetString(Encoding.Convert(ascii, utf8, ascii.GetBytes(fields[i])));
-                    }
 
                 }
                 try
                 {
-                    dataTable.Rows.Add(fields);
+                    dataTable.Rows.Add(fields.Take(dataTable.Columns.Count).ToArray());
                 }
                 catch(Exception e)
                 {

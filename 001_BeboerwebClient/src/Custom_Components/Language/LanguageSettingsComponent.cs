@@ -1,3 +1,4 @@
+using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Beboerweb.Client.Services;
@@ -12,7 +13,7 @@ namespace Beboerweb.Client.Custom_Components.Language
     /// Base for components that show translated text; all of them read one shared table held by
     /// Translator.
     /// </summary>
-    public class LanguageSettingsComponent : ComponentBase
+    public class LanguageSettingsComponent : ComponentBase, IDisposable
     {
         public CustomHashtable CurrentLanguageHashtable
         {
@@ -23,8 +24,8 @@ namespace Beboerweb.Client.Custom_Components.Language
         }
 
         /// <summary>
-        /// After each render this component becomes the one Translator refreshes, so only the most
-        /// recently rendered component redraws when the language changes.
+        /// Once rendered, this component is among those Translator refreshes until it is disposed,
+        /// so every shown component redraws when the language changes.
         /// </summary>
         protected override void OnAfterRender(bool firstRender)
         {
@@ -43,6 +44,11 @@ namespace Beboerweb.Client.Custom_Components.Language
         public async Task SetLanguageAsync(Language language, ISessionStorageService sessionStorage, HttpClient client)
         {
             await Translator.SetLanguageAsyncUsingComponent(this, language, sessionStorage, client);
+        }
+
+        public virtual void Dispose()
+        {
+            Translator.UnassignComponent(this);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
@@ -10,13 +11,13 @@ namespace Beboerweb.Client.Custom_Components.Language
     using static Beboerweb.Shared.Translations.Languages;
 
     /// <summary>
-    /// Holds one translation table for the whole client plus one component to re-render when that
+    /// Holds one translation table for the whole client plus the components to re-render when that
     /// table changes.
     /// </summary>
     public static class Translator
     {
         private static CustomHashtable CurrentHashtable = new CustomHashtable();
-        private static LanguageSettingsComponent RefreshComponent = null;
+        private static readonly HashSet<LanguageSettingsComponent> RefreshComponents = new HashSet<LanguageSettingsComponent>();
         /// <summary>
         /// With no stored choice, the first member of Language is used.
         /// </summary>
@@ -47,9 +48,9 @@ namespace Beboerweb.Client.Custom_Components.Language
             Language chosenLanguage = await GetChosenOrDefaultLanguage(sessionStorage);
             CurrentHashtable.SetTable(await GetHashtableForLanguageAsync(chosenLanguage, client));
 
-            if (RefreshComponent != null)
+            foreach (var refreshComponent in new List<LanguageSettingsComponent>(RefreshComponents))
             {
-                RefreshComponent.StateHasChangedExternal();
+                refreshComponent.StateHasChangedExternal();
             }
         }
 
@@ -64,11 +65,11 @@ namespace Beboerweb.Client.Custom_Components.Language
         {
             //Retrive language translation from server
             var response = await client.GetAsync("/translation/" + language.ToString());
+            // An error status throws here, so its body is never used as the table.
+            response.EnsureSuccessStatusCode();
 
             //Return hashtable
             var hashtable = await response.Content.ReadFromJsonAsync<Hashtable>();
-            // The response status is not checked; whatever JSON body the server returns is used as
-            // the table.
             return hashtable;
         }
 
@@ -87,8 +88,13 @@ namespace Beboerweb.Client.Custom_Components.Language
 
         public static void AssignComponent(LanguageSettingsComponent component)
         {
-            // Overwrites any earlier component; only one is kept.
-            Translator.RefreshComponent = component;
+            // Each component is kept once, until it is disposed.
+            Translator.RefreshComponents.Add(component);
+        }
+
+        public static void UnassignComponent(LanguageSettingsComponent component)
+        {
+            Translator.RefreshComponents.Remove(component);
         }
 
         public static CustomHashtable GetCurrentHashtable(this LanguageSettingsComponent component)
@@ -107,10 +113,10 @@ namespace Beboerweb.Client.Custom_Components.Language
             //Update Hashtable
             CurrentHashtable.SetTable(await GetHashtableForLanguageAsync(language, client));
 
-            //Refresh component
-            if (RefreshComponent != null)
+            //Refresh components
+            foreach (var refreshComponent in new List<LanguageSettingsComponent>(RefreshComponents))
             {
-                RefreshComponent.StateHasChangedExternal();
+                refreshComponent.StateHasChangedExternal();
             }
         }
     }
