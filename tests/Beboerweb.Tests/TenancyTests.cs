@@ -126,6 +126,20 @@ namespace Beboerweb.Tests
         }
 
         [Fact]
+        public async Task TheMapGetsEveryHitWhenTheAddressIsClearedWhileItIsOpen()
+        {
+            var page = await SearchAsMette();
+            var address = page.FindComponent<Beboerweb.Client.Custom_Components.PartialViews.DebounceInputText>();
+            await page.InvokeAsync(() => address.Instance.OnUserFinishedTyping.InvokeAsync("Solhavevej"));
+            page.WaitForAssertion(() => Assert.Equal(3, Addresses(page).Length), Wait);
+            await Press(page, () => page.FindAll(".two-value-checkbox span").First(s => s.TextContent == "Kort"));
+            page.WaitForAssertion(() => Assert.Contains(JSInterop.Invocations, i => i.Identifier == "createMarkers"), Wait);
+            await page.InvokeAsync(() => address.Instance.OnUserFinishedTyping.InvokeAsync(""));
+            // The markers come after the search's last render, so this waits without one.
+            Assert.True(SpinWait.SpinUntil(() => ((List<TenancyNemlejeBase>)JSInterop.Invocations.Last(i => i.Identifier == "createMarkers").Arguments[0]).Count == 14, Wait));
+        }
+
+        [Fact]
         public async Task AMemberWishesOneTenancyRemovesItAndWishesAllHits()
         {
             var page = await SearchAsMette();
@@ -192,6 +206,8 @@ namespace Beboerweb.Tests
         public async Task WithSigningTheAcceptGivesASigningLinkWhoseReturnAcceptsTheOffer()
         {
             Store.Data.Settings["UsePenneoToAcceptAnswers"] = "true";
+            // A tenant without the customer-name setting gets its signing links too.
+            Store.Data.Settings.Remove("UsePenneoToAcceptCustomername");
             await LoginAsync("member@example.com", "Member1234!");
             var page = await Open<Offerlist>();
             page.WaitForAssertion(() => Assert.NotNull(page.Find("[id='T-1001']")), Wait);

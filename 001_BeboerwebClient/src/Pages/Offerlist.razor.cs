@@ -187,6 +187,11 @@ namespace Beboerweb.Client.Pages
         {
             this.loadingAnswered = true;
             this.loadingInprogress = true;
+            // A reload after an answer sets these again from the new lists.
+            this.noInProgressOffers = false;
+            this.noAnsweredOffers = false;
+            this.showLoadMoreInprogress = false;
+            this.showLoadMoreAnswered = false;
             this.StateHasChanged();
             this.inprogress = await this.offerlistClient.GetInprogressOffers(this.inProgressOffersAmount);
 

@@ -18,7 +18,7 @@ namespace Beboerweb.Client.Pages
 {
     [Route("/searchtenancies")]
     [Route("/soeg-bolig")]
-    public partial class SearchTenancies : LanguageSettingsComponent
+    public partial class SearchTenancies : LanguageSettingsComponent, IDisposable
     {
         TenancySearchOptions tenancySearchOptions = new TenancySearchOptions();
 
@@ -62,6 +62,8 @@ namespace Beboerweb.Client.Pages
 
         bool showDepartmentNo = false;
 
+        DotNetObjectReference<SearchTenancies> dotNetHelper;
+
         protected override async Task OnInitializedAsync()
         {
             // Fixed properties
@@ -104,7 +106,8 @@ namespace Beboerweb.Client.Pages
             StateHasChanged();
 
             // Gives script a handle to this component so it can call HandleClick.
-            var dotNetHelper = DotNetObjectReference.Create(this);
+            // Released in Dispose when the page is left.
+            dotNetHelper = DotNetObjectReference.Create(this);
             await JSRuntime.InvokeVoidAsync("GLOBAL.SetDotnetReference", dotNetHelper);
 
             await search();
@@ -390,9 +393,10 @@ namespace Beboerweb.Client.Pages
             if (showMap)
             {
                 await JSRuntime.InvokeVoidAsync("initializeGoogleMaps", "google-maps-search", tenancySearchOptions.defaultmapcenter);
-                // Asks for every match in one page so the map can get a marker for each. For
-                // example, 137 matches give a page size of 137. If there is no count, 999 is used.
-                searchFormObject.numberofobjects = searchResult != null && searchResult.Count != null ? (int)searchResult.Count : 999;
+                // Asks for every match in one page. For example, 137 matches give a page size of
+                // 137. With no matches, 999 is used. The markers come from the full result (see
+                // createMarkers), so filters changed while the map is open still get every marker.
+                searchFormObject.numberofobjects = searchResult != null && searchResult.Count > 0 ? (int)searchResult.Count : 999;
                 await search();
             }
             else
@@ -407,7 +411,9 @@ namespace Beboerweb.Client.Pages
 
         async void createMarkers()
         {
-            await JSRuntime.InvokeVoidAsync("createMarkers", searchResult.Tenancies);
+            // The full, unpaged result of the same search, fetched by search() when there are
+            // matches, so the page size of an earlier search cannot leave markers out.
+            await JSRuntime.InvokeVoidAsync("createMarkers", searchResult.Count > 0 ? searchResultAll.Tenancies : searchResult.Tenancies);
         }
 
         /// <summary>
@@ -513,6 +519,15 @@ namespace Beboerweb.Client.Pages
 
         }
         #endregion
+
+        /// <summary>
+        /// Releases the handle that script holds to this page.
+        /// </summary>
+        public void Dispose()
+        {
+            dotNetHelper?.Dispose();
+        }
+
         #region Themes
         MatTheme searchThemeBtnBlue = new MatTheme()
         {

@@ -27,7 +27,7 @@ namespace Beboerweb.Client.Services
             try
             {
 
-                var response =  await _client.PostAsJsonAsync($"https://formtopdf.example/handlers/form2pdf.ashx?action=case2pdf&customer={customerName}&caseid={caseItem.Id.ToString()}", caseItem);
+                var response =  await _client.PostAsJsonAsync($"https://formtopdf.example/handlers/form2pdf.ashx?action=case2pdf&customer={Uri.EscapeDataString(customerName ?? "")}&caseid={caseItem.Id.ToString()}", caseItem);
                 pdfResult = await response.Content.ReadFromJsonAsync<FormToPdf>();
             }
             catch (Exception ex)
@@ -37,12 +37,12 @@ namespace Beboerweb.Client.Services
             return pdfResult;
         }
 
-        public void TestCaseToPdf(string customerName, Beboerweb.Shared.Models.Eltevia.Case caseItem)
+        public async Task TestCaseToPdf(string customerName, Beboerweb.Shared.Models.Eltevia.Case caseItem)
         {
             FormToPdf pdfResult = new FormToPdf();
             try
             {
-                var doAsync = _client.PostAsJsonAsync($"https://formtopdf.example/handlers/form2pdf.ashx?action=case2pdf&customer={customerName}&caseid={caseItem.Id.ToString()}&skipsigning=true", caseItem);
+                using var doAsync = await _client.PostAsJsonAsync($"https://formtopdf.example/handlers/form2pdf.ashx?action=case2pdf&customer={Uri.EscapeDataString(customerName ?? "")}&caseid={caseItem.Id.ToString()}&skipsigning=true", caseItem);
             }
             catch (Exception ex)
             {

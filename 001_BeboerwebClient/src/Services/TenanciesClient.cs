@@ -79,7 +79,12 @@ namespace Beboerweb.Client.Services
             // and still keeps only the first result.
             var urlParams = "/n/Directproviders/searchtenancies.ashx?companyNo=" + companyNo + "&departmentNo=" + departmentNo + "&set=eltevia&roomcount=" + roomNo;
             var data = await _client.GetFromJsonAsync<List<TenancyDetailsResult>>(urlParams);
-            var tenancy = data.First();
+            // No home with that room count gives no result.
+            var tenancy = data.FirstOrDefault();
+            if (tenancy == null)
+            {
+                return null;
+            }
 
             foreach (var file in tenancy.Tenancy.Files)
             {
@@ -163,9 +168,8 @@ namespace Beboerweb.Client.Services
 
             if (!string.IsNullOrEmpty(searchFormObject.addressSearch))
             {
-                // The address is appended without URL encoding, so characters such as '&' or
-                // spaces go into the query as typed.
-                urlParams += "&address=" + searchFormObject.addressSearch;
+                // The address is URL-encoded, so characters such as '&' or '#' stay part of it.
+                urlParams += "&address=" + Uri.EscapeDataString(searchFormObject.addressSearch);
             }
 
             // Minimum area and maximum rent are always sent, even when they hold their default
@@ -240,7 +244,7 @@ namespace Beboerweb.Client.Services
 
             if (!string.IsNullOrEmpty(searchFormObject.addressSearch))
             {
-                urlParams += "&address=" + searchFormObject.addressSearch;
+                urlParams += "&address=" + Uri.EscapeDataString(searchFormObject.addressSearch);
             }
 
             urlParams += "&sqmmin=" + searchFormObject.sqmmin;

@@ -74,7 +74,7 @@ namespace Beboerweb.Client.Services
 #pragma warning restore CA1303 // Do not pass literals as localized parameters
 
 
-            if (tenantsettings["UsePenneoToAcceptAnswers"] != null)
+            if (tenantsettings["UsePenneoToAcceptCustomername"] != null)
             {
                 var usePenneoToAcceptCustomer = tenantsettings["UsePenneoToAcceptCustomername"].ToString();
             }

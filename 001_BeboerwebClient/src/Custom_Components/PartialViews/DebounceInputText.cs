@@ -6,7 +6,7 @@ using System;
 
 namespace Beboerweb.Client.Custom_Components.PartialViews
 {
-    public class DebounceInputText : ComponentBase
+    public class DebounceInputText : ComponentBase, IDisposable
     {
         [Inject]
         private IJSRuntime jsRuntime { get; set; }
@@ -43,6 +43,11 @@ namespace Beboerweb.Client.Custom_Components.PartialViews
         private void OnInternalInput() {
             timer.Stop();
             timer.Start();
+        }
+
+        public void Dispose() {
+            timer.Elapsed -= OnInternalElapsed;
+            timer.Dispose();
         }
     }
 }
