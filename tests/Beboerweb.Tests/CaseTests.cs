@@ -130,6 +130,12 @@ namespace Beboerweb.Tests
             page.WaitForAssertion(() => Assert.NotNull(page.Find("textarea[disabled]")), Wait);
             page.Find(".case__closeBtn").Click();
             page.WaitForAssertion(() => Assert.True(Store.Data.Cases.Single(c => c.Id == 1001).Active), Wait);
+
+            // The server refuses the close: the page says so and keeps the case open.
+            Store.Data.Settings["tenantCanCloseCase"] = "false";
+            page.Find(".case__closeBtn").Click();
+            page.WaitForAssertion(() => Assert.Contains(Toasts, t => t.Message == "Der er skete en fejl"), Wait);
+            Assert.Equal(page.Instance.CurrentLanguageHashtable["CLOSECASE"].ToString(), page.Find(".case__closeBtn").TextContent.Trim());
         }
 
         [Fact]
@@ -155,6 +161,34 @@ namespace Beboerweb.Tests
             var application = Assert.IsType<Beboerweb.Shared.Models.Eltevia.BAccountApplication>(Store.Data.Cases.Last());
             Assert.Equal(("4500", "Gulvbehandling", "Gulvmanden ApS", "20123456", "tina@example.com", "Slibning af stuegulv"),
                 (application.Amount, application.Category.Title, application.SupplierCompanyName, application.HomePhone, application.Email, application.Text));
+        }
+
+        [Fact]
+        public async Task MaintenanceAccountWithNoTransactionListOrNoAccountStillShows()
+        {
+            Store.Data.Users.Single(u => u.Email == "tenant@example.com").BAccounts[0].Transactions = null;
+            await LoginAndLoadTranslationsAsync();
+            var page = Render<BAccount>();
+            page.WaitForAssertion(() => Assert.NotNull(page.Find(".floating-action-section__btn")), Wait);
+
+            SessionStorage.Clear();
+            await LoginAsync("member@example.com", "Member1234!");
+            var none = Render<BAccount>();
+            none.WaitForAssertion(() => Assert.NotNull(none.Find(".baccount__no_baccount_text")), Wait);
+        }
+
+        [Fact]
+        public async Task AMaintenanceApplicationThatCannotBeBuiltShowsTheErrorAndFreesTheSendButton()
+        {
+            Store.Data.Categories.RemoveAll(c => c.ParentCategoryName == "BAccountApplication");
+            await LoginAndLoadTranslationsAsync();
+            var page = Render<BAccount>();
+            page.WaitForAssertion(() => page.Find(".floating-action-section__btn"), Wait);
+            page.Find(".floating-action-section__btn").Click();
+            page.FindAll("button").Single(b => b.TextContent.Contains("Send ansøgning")).Click();
+
+            page.WaitForAssertion(() => Assert.Contains(Toasts, t => t.Message == page.Instance.CurrentLanguageHashtable["ERROR"].ToString()), Wait);
+            Assert.False(page.FindAll("button").Single(b => b.TextContent.Contains("Send ansøgning")).HasAttribute("disabled"));
         }
 
         [Fact]
@@ -192,6 +226,14 @@ namespace Beboerweb.Tests
             page.WaitForAssertion(() => Assert.Equal("Kontrakt.PDF", page.Find(".createcase__p-filename").TextContent), Wait);
             Assert.Contains(Toasts, t => t.Message == page.Instance.CurrentLanguageHashtable["UNSUPPORTED_FILE_FORMAT"].ToString());
             Assert.DoesNotContain(Store.Data.FileItems, f => f.FileName == "noter.txt");
+        }
+
+        [Fact]
+        public async Task ALinkToATypeTheUserIsNotOfferedShowsTheTypes()
+        {
+            await LoginAndLoadTranslationsAsync();
+            var page = Render<CreateCase>(p => p.Add(x => x.ContentType, "BOARD"));
+            page.WaitForAssertion(() => Assert.Equal(new[] { "REPAIR", "GENERAL", "MOVEOUT" }, page.FindAll(".createcase__grid-box").Select(b => b.Id)), Wait);
         }
 
         [Fact]

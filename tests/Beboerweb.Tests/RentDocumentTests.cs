@@ -71,8 +71,8 @@ namespace Beboerweb.Tests
         private static string[] RentRows(AngleSharp.Dom.IElement panel) =>
             panel.QuerySelectorAll(".baccount__item").Select(i => i.QuerySelector(".baccount__item-title").TextContent + " " + i.QuerySelector(".baccount__item-date").TextContent.Split(' ')[0]).ToArray();
 
-        private static string[] Upcoming(IRenderedComponent<Rent> p) =>
-            p.FindAll("section > h3.rent__section__title").FirstOrDefault(h => h.TextContent == "Kommende måneder")?.ParentElement
+        private static string[] Upcoming(IRenderedComponent<Rent> p, string title = "Kommende måneder") =>
+            p.FindAll("section > h3.rent__section__title").FirstOrDefault(h => h.TextContent == title)?.ParentElement
                 .QuerySelectorAll(".rent__title").Select(t => t.TextContent).ToArray();
 
         private static string Month(int offset) => DateTime.Now.AddMonths(offset).ToString("MMMM yyyy");
@@ -88,8 +88,8 @@ namespace Beboerweb.Tests
             Assert.Matches(@"^Boligafgift 5650,0+$", current[1]);
             Assert.Matches(@"^Husleje i alt 6510,0+$", current[^1]);
 
-            Assert.Empty(Upcoming(page));
-            Settle(page, () => page.FindAll("button").First(b => b.TextContent.Contains("Vis flere måneder")).Click(), () => Assert.Equal(new[] { Month(1), Month(2) }, Upcoming(page)));
+            Assert.Equal(new[] { Month(1), Month(2) }, Upcoming(page));
+            Settle(page, () => page.FindAll("button").First(b => b.TextContent.Contains("Vis flere måneder")).Click(), () => Assert.Equal(7, Upcoming(page, "Tidligere måneder").Length));
 
             Settle(page, () => page.FindAll(".mat-expansion-panel-header").First(h => h.TextContent.Contains(Month(1))).Click(), () => Assert.Contains(page.FindAll(".mat-expansion-panel-expanded"), p => p.TextContent.Contains("Huslejestigning")));
             var next = RentRows(page.FindAll(".mat-expansion-panel-expanded").Last());
@@ -125,6 +125,10 @@ namespace Beboerweb.Tests
             var none = await Open<Rent>();
             none.WaitForAssertion(() => Assert.Equal(new[] { Month(1), Month(2), Month(3) }, Upcoming(none)), Wait);
             Settle(none, () => none.FindAll("button").First(b => b.TextContent.Contains("Vis flere måneder")).Click(), () => Assert.Equal(7, Upcoming(none).Length));
+
+            Store.Data.Settings["upcomingMonthsMaxAmount"] = "3";
+            var three = await Open<Rent>();
+            three.WaitForAssertion(() => Assert.Equal(new[] { Month(1), Month(2) }, Upcoming(three)), Wait);
 
             Store.Data.Settings["upcomingMonthsMaxAmount"] = "-1";
             var hidden = await Open<Rent>();
@@ -165,6 +169,28 @@ namespace Beboerweb.Tests
             Settle(page, () => page.FindAll("fieldset").First(f => f.TextContent.Contains("Vælg afdeling")).QuerySelectorAll("input[type=checkbox]")[1].Change(true), () => Assert.Contains("Husorden_Havnefronten.pdf", page.FindAll("a.mat-list-item[title]").Select(a => a.GetAttribute("title"))));
             Assert.Equal(new[] { "Budget_2027.pdf", "Husorden_Havnefronten.pdf" }, page.FindAll("a.mat-list-item[title]").Select(a => a.GetAttribute("title")).OrderBy(t => t));
             Assert.Contains("Regnskab og budget", page.FindAll(".filter-dropdown label").Select(l => l.TextContent.Trim()));
+
+            // Company 1 department 23 and company 12 department 3 are cached under keys of their own.
+            var cache = Get<Beboerweb.Client.Services.Departments.IDepartmentCache>();
+            await cache.SaveDepartmentToCacheAsync(null, 1, 23);
+            await cache.SaveDepartmentToCacheAsync(null, 12, 3);
+            var keys = JSInterop.Invocations["sessionStorage.setItem"].TakeLast(2).Select(i => i.Arguments[0]).ToArray();
+            Assert.NotEqual(keys[0], keys[1]);
+        }
+
+        [Fact]
+        public async Task AGroupWithNoDepartmentIsSkippedAndAUserWithNoDepartmentGetsNoDocuments()
+        {
+            Store.Data.Users.Single(u => u.Email == "tenant@example.com").UserGroups.Add("ET_9_9");
+            await LoginAsync();
+            var page = await Open<DepartmentDocuments>();
+            page.WaitForAssertion(() => Assert.Equal(3, page.FindAll("a.mat-list-item[title]").Count), Wait);
+
+            SessionStorage.Clear();
+            await LoginAsync("member@example.com", "Member1234!");
+            var none = await Open<DepartmentDocuments>();
+            none.WaitForAssertion(() => Assert.NotNull(none.Find("#headerme")), Wait);
+            Assert.Empty(none.FindAll("a.mat-list-item[title]"));
         }
 
         [Fact]

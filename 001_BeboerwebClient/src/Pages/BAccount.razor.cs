@@ -192,8 +192,9 @@ namespace Beboerweb.Client.Pages
 
                 // A positive balance with no transactions still opens this branch, so the loop
                 // below must cope with an empty or null Transactions list; hasTransactions alone
-                // does not guard it.
-                if (hasTransactions || baccountList.Balance > 0d)
+                // does not guard it. A user without an account has no list at all and gets the
+                // no-account text below.
+                if (hasTransactions || (baccountList != null && baccountList.Balance > 0d))
                 {
                     builder.OpenComponent<MatList>(66);
                     builder.AddAttribute(67, "Class", "baccount__list");
@@ -202,10 +203,9 @@ namespace Beboerweb.Client.Pages
                         // The last transaction is taken once so that every entry except it gets a
                         // divider; with no transactions it stays null and no divider is drawn.
                         BaccountTransaction lastEntry = hasTransactions ? baccountList.Transactions.LastOrDefault() : null;
-                        // Enumerates Transactions directly; only the hasTransactions check proves
-                        // it non-null, and the balance-only path above reaches this loop without
-                        // that proof.
-                        foreach (BaccountTransaction entry in baccountList.Transactions)
+                        // The balance-only path above reaches this loop without the
+                        // hasTransactions check, so a null Transactions list enumerates as empty.
+                        foreach (BaccountTransaction entry in baccountList.Transactions ?? new List<BaccountTransaction>())
                         {
                             // Negative amounts get the red border and zero or positive amounts the
                             // green one, so a zero-amount entry reads as a deposit.
@@ -626,28 +626,35 @@ namespace Beboerweb.Client.Pages
         }
 
         /// <summary>
-        /// Runs as async void from the click handler, so an exception from the save or from
-        /// building the application is not awaited by the caller and isProcessing is not reset.
+        /// Runs as async void from the click handler, so nothing awaits it: an exception from the
+        /// save or from building the application is caught here and shown as the error toast.
         /// </summary>
         private async void sendForm(MouseEventArgs e)
         {
             // Set before the first await so the re-render disables the send button and changes its
             // label.
             this.isProcessing = true;
-            BAccountApplication application = await GetBAccountApplicationAsync();
-            bool saveResult = await caseClient.SaveBAccountApplicationAsync(application);
-            if (saveResult)
+            try
             {
-                // The dialog closes only on success; on failure it stays open with the entered
-                // values so the user can retry.
-                showApplication = false;
-                ShowToast(CurrentLanguageHashtable["MAINTENANCERECEIVED"].ToString(), "", MatToastType.Success);
+                BAccountApplication application = await GetBAccountApplicationAsync();
+                bool saveResult = await caseClient.SaveBAccountApplicationAsync(application);
+                if (saveResult)
+                {
+                    // The dialog closes only on success; on failure it stays open with the entered
+                    // values so the user can retry.
+                    showApplication = false;
+                    ShowToast(CurrentLanguageHashtable["MAINTENANCERECEIVED"].ToString(), "", MatToastType.Success);
+                }
+                else
+                {
+                    ShowToast(CurrentLanguageHashtable["ERROR"].ToString(), "", MatToastType.Danger);
+                }
             }
-            else
+            catch (Exception)
             {
                 ShowToast(CurrentLanguageHashtable["ERROR"].ToString(), "", MatToastType.Danger);
             }
-            // Reset in both outcomes, and StateHasChanged is needed because this method is not
+            // Reset in all outcomes, and StateHasChanged is needed because this method is not
             // awaited by the renderer after it completes.
             this.isProcessing = false;
             this.StateHasChanged();

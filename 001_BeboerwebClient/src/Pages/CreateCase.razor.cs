@@ -93,7 +93,7 @@ namespace Beboerweb.Client.Pages
             {
                 // The name test is case-insensitive and also accepts .jpeg, which the picker's
                 // accept list does not offer.
-                if (d.Name.ToLower().Contains(".jpg") || d.Name.ToLower().Contains(".jpeg") || d.Name.ToLower().Contains(".png") || d.Name.ToLower().Contains(".pdf"))
+                if (d.Name.ToLower().EndsWith(".jpg") || d.Name.ToLower().EndsWith(".jpeg") || d.Name.ToLower().EndsWith(".png") || d.Name.ToLower().EndsWith(".pdf"))
                 {
                     var fileItem = await documentLibraryClient.PutFile(d, "CaseFile").ConfigureAwait(false);
                     caseItem.FileItemCollection.fileitems.Add(fileItem);
@@ -139,7 +139,7 @@ namespace Beboerweb.Client.Pages
 
             settings = await settingClient.GetSettings();
 
-            if (!String.IsNullOrEmpty(ContentType))
+            if (!String.IsNullOrEmpty(ContentType) && contentTypes.Any(c => c.ShortSystemName == ContentType))
             {
                 //select existing form
                 caseItem.ContentType = contentTypes.FirstOrDefault(c => c.ShortSystemName == ContentType);
@@ -148,6 +148,8 @@ namespace Beboerweb.Client.Pages
             }
             else
             {
+                // A deep link to a type the user is not offered shows the type grid instead.
+                ContentType = "";
                 isLoading = false;
             }
             // Subscribed only after the initial route has been handled here, so the first load is
@@ -232,7 +234,7 @@ namespace Beboerweb.Client.Pages
             caseRequiresSignature = settings.FirstOrDefault(s => s.Title.Equals("Penneo.ContentTypeRequiresSignature"))?.Value;
             if (caseRequiresSignature != null)
             {
-                mustBeSigned = caseRequiresSignature.ToLower().Contains(caseItem.ContentType.ShortSystemName.ToLower());
+                mustBeSigned = Regex.IsMatch(caseRequiresSignature, @"\b" + Regex.Escape(caseItem.ContentType.ShortSystemName) + @"\b", RegexOptions.IgnoreCase);
             }
 
             // Prefills contact and tenancy fields from the logged-in user. These feed the form
@@ -336,14 +338,14 @@ namespace Beboerweb.Client.Pages
         }
 
         /// <summary>
-        /// Shared by back/forward navigation and type selection. An empty ContentType returns to
-        /// the type grid; otherwise the matching form is loaded.
+        /// Shared by back/forward navigation and type selection. An empty ContentType, or one the
+        /// user is not offered, returns to the type grid; otherwise the matching form is loaded.
         /// </summary>
         async void LocationChanged(object sender, LocationChangedEventArgs e)
         {
             isLoading = true;
 
-            if (!String.IsNullOrEmpty(ContentType))
+            if (!String.IsNullOrEmpty(ContentType) && contentTypes.Any(c => c.ShortSystemName == ContentType))
             {
                 caseItem.ContentType = contentTypes.FirstOrDefault(c => c.ShortSystemName == ContentType);
                 await OnContentTypeChanged();
@@ -859,7 +861,7 @@ namespace Beboerweb.Client.Pages
                         {
                             // Same name test as HandleSelection, so spinners are shown only for
                             // files that are actually uploaded.
-                            if (file.Name.ToLower().Contains(".jpg") || file.Name.ToLower().Contains(".jpeg") || file.Name.ToLower().Contains(".png") || file.Name.ToLower().Contains(".pdf"))
+                            if (file.Name.ToLower().EndsWith(".jpg") || file.Name.ToLower().EndsWith(".jpeg") || file.Name.ToLower().EndsWith(".png") || file.Name.ToLower().EndsWith(".pdf"))
                             {
                                 // A file counts as uploaded once its stream position has moved
                                 // past zero; until then a spinner is shown.

@@ -29,8 +29,8 @@ namespace Beboerweb.Client.Pages
         [Inject] private DepartmentClient departmentClient { get; set; }
         [Inject] private TenantClient tenantClient { get; set; }
         /// <summary>
-        /// Route parameter. Clearing it in documentTypeSelected changes how the selected-category
-        /// count and the filter behave from then on.
+        /// Route parameter. Clearing it in documentTypeSelected changes how the filter behaves from
+        /// then on.
         /// </summary>
         [Parameter] public string Category { get; set; }
 
@@ -136,7 +136,6 @@ namespace Beboerweb.Client.Pages
                     }
                 }));
                 builder.CloseComponent();
-                builder.AddMarkupContent(38, "1");
                 builder.CloseElement();
             }
 
@@ -286,7 +285,8 @@ namespace Beboerweb.Client.Pages
             {
                 categoryLabel = CurrentLanguageHashtable["CHOOSECATEGORY"].ToString();
                 userDepartments = await departmentClient.GetUserTenantDepartments(egusercontainer);
-                selectedDepartment = userDepartments.First();
+                // Null when the user has no department; then there are no documents to fetch.
+                selectedDepartment = userDepartments.FirstOrDefault();
                 documentTypes = allDocumentTypes = await departmentClient.GetDepartmentDocumentTypes();
                 if (!string.IsNullOrEmpty(Category))
                 {
@@ -314,7 +314,8 @@ namespace Beboerweb.Client.Pages
 
                 // Must run after documentTypes and the setting are loaded, because the types are
                 // passed to the filtered fetch and then trimmed to the department's categories.
-                await GetDocuments();
+                if (selectedDepartment != null)
+                    await GetDocuments();
             }
 
             // Set loaded and re-render before calling JS, so the "headerme" element is in the DOM
@@ -423,7 +424,7 @@ namespace Beboerweb.Client.Pages
                 selectedDepartment = userDepartments.First();
             }
             // After refetching, documentTypeSelected(null) reapplies the current category
-            // selection to the new documents and resets the label text.
+            // selection to the new documents and sets the label to match it.
             await GetDocuments();
             documentTypeSelected(null);
             StateHasChanged();
@@ -432,7 +433,7 @@ namespace Beboerweb.Client.Pages
 
         /// <summary>
         /// Toggles a category and rebuilds documentsSelected. A null type skips the toggle and only
-        /// resets the label and reapplies the filter.
+        /// sets the label from the current selection and reapplies the filter.
         /// </summary>
         private void documentTypeSelected(DepartmentDocumentType type)
         {
@@ -457,15 +458,15 @@ namespace Beboerweb.Client.Pages
                 {
                     documentTypesSeleced = documentTypesSeleced.Where(x => x != type.name).ToList();
                     // Deselecting the route category clears Category, so it no longer adds to the
-                    // count or to the GetDocuments filter.
+                    // GetDocuments filter.
                     if (type.name == Category)
                         Category = string.Empty;
                 }
 
-                // The route category adds one to the count while Category is set. For example,
-                // with no Category and two picked types, the label reads "2 " plus the
-                // chosen-categories text.
-                var selectedCount = string.IsNullOrEmpty(Category) ? documentTypesSeleced.Count : documentTypesSeleced.Count + 1;
+                // The route category is already recorded in documentTypesSeleced above, so the
+                // list alone gives the count. For example, two picked types make the label read
+                // "2 " plus the chosen-categories text.
+                var selectedCount = documentTypesSeleced.Count;
 
                 if (selectedCount > 0)
                     categoryLabel = selectedCount + " " + CurrentLanguageHashtable["CHOSENCATEGORIES"].ToString();
@@ -476,7 +477,7 @@ namespace Beboerweb.Client.Pages
             }
             else
             {
-                categoryLabel = CurrentLanguageHashtable["CHOOSECATEGORY"].ToString();
+                categoryLabel = documentTypesSeleced.Any() ? documentTypesSeleced.Count + " " + CurrentLanguageHashtable["CHOSENCATEGORIES"].ToString() : CurrentLanguageHashtable["CHOOSECATEGORY"].ToString();
             }
 
 

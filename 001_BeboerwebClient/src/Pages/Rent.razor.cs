@@ -81,12 +81,12 @@ namespace Beboerweb.Client.Pages
             if (egusercontainer != null && egusercontainer.PasswordEnc != null && egusercontainer.IsTenant)
             {
                 // When the tenant cap is positive and smaller than the starting amount, the amount
-                // is reduced by the cap. Example: amount 4, cap 3 gives 1, which builds no
+                // is lowered to the cap. Example: amount 4, cap 3 gives 3, which builds two
                 // upcoming months. A cap of 0 leaves the amount unchanged and means no limit
                 // elsewhere.
                 if (upcomingMonthsMaxAmount != 0 && upcomingMonthsMaxAmount > 0 && upcomingMonthsAmount > upcomingMonthsMaxAmount)
                 {
-                    upcomingMonthsAmount = upcomingMonthsAmount - upcomingMonthsMaxAmount;
+                    upcomingMonthsAmount = upcomingMonthsMaxAmount;
                 }
 
                 // A cap of -1 hides the upcoming section entirely, since rendering requires

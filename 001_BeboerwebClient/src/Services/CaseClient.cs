@@ -108,10 +108,9 @@ namespace Beboerweb.Client.Services
 
             try
             {
-                // The response status is never checked; this returns true whenever the POST
-                // completes without throwing, even on a 4xx or 5xx reply.
+                // Only a success status counts as updated; a 4xx or 5xx reply returns false.
                 var response = await PostAsJsonAsync<UpdateCaseActiveRequestModel>($"updatecaseactive", request).ConfigureAwait(false);
-                return true;
+                return response.IsSuccessStatusCode;
             }
             catch (Exception e)
             {

@@ -87,9 +87,9 @@ namespace Beboerweb.Client.Services
                         // Convert.ToInt16 throws on a part that is not a number or is outside the
                         // 16-bit range, which aborts the whole list.
                         var department = await GetDepartment(Convert.ToInt16(textInParts[1]), Convert.ToInt16(textInParts[2]));
-                        // If the lookup returns null, this line throws rather than skipping the
-                        // department.
-                        departments.Add(department.Department);
+                        // A group the server finds no department for is skipped.
+                        if (department != null)
+                            departments.Add(department.Department);
                     }
                 }
 

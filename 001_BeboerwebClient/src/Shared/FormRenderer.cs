@@ -111,7 +111,7 @@ namespace Beboerweb.Client.Shared
                         case "date":
                             builder.OpenElement(42, "input");
                             builder.AddAttribute(43, "name", field.SystemName);
-                            builder.AddAttribute(44, "type", "datetime");
+                            builder.AddAttribute(44, "type", "date");
                             builder.AddAttribute(45, "placeholder", field.Name);
                             builder.AddAttribute(46, "required", field.Required);
                             // Passed through as a plain attribute; nothing in this component reads
@@ -227,12 +227,12 @@ namespace Beboerweb.Client.Shared
         }
 
         /// <summary>
-        /// Takes three consecutive sequence numbers starting at sequence. Input notifies the
-        /// parent, and change writes the text back into field.Value.
+        /// Takes three consecutive sequence numbers starting at sequence. Input writes the text back
+        /// into field.Value and then notifies the parent, and change writes it back as well.
         /// </summary>
         private void AddValueBinding(RenderTreeBuilder builder, int sequence, FormField field)
         {
-            builder.AddAttribute(sequence, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, OnFormFieldsChanged));
+            builder.AddAttribute(sequence, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, eventArgs => { field.Value = eventArgs.Value?.ToString(); return OnFormFieldsChanged(eventArgs); }));
             builder.AddAttribute(sequence + 1, "value", BindConverter.FormatValue(field.Value));
             builder.AddAttribute(sequence + 2, "onchange", EventCallback.Factory.CreateBinder(this, __value => field.Value = __value, field.Value));
             // Tells the renderer that the change binder updates "value", so the DOM value is not
@@ -264,9 +264,9 @@ namespace Beboerweb.Client.Shared
                     };
 
                 } else if (field.Type == "date") {
-                    // Date fields default to now, stored both as text in the current culture and
-                    // as DateValue.
-                    field.Value = DateTime.Now.ToString();
+                    // Date fields default to today, stored both as text in the yyyy-MM-dd form a
+                    // date input shows and writes back, and as DateValue.
+                    field.Value = DateTime.Now.ToString("yyyy-MM-dd");
                     field.DateValue = DateTime.Now;
                 }
             }

@@ -58,13 +58,13 @@ namespace Beboerweb.Client.Services.Departments
 
 
         /// <summary>
-        /// Numbers are appended without a separator, so company 1 with department 23 and company 12
-        /// with department 3 both end in "123" and share a key.
+        /// The numbers are joined with an underscore, so company 1 with department 23 ("1_23") and
+        /// company 12 with department 3 ("12_3") get keys of their own.
         /// </summary>
         private async Task<string> GetCustomerUniqueKeyBasedOnCompanyNoAndDepartmentNoAsync<T>(int companyNo, int departmentNo)
         {
             string customer = await GetCustomerNameAsync();
-            return customer + typeof(T).Name + companyNo.ToString() + departmentNo.ToString();
+            return customer + typeof(T).Name + companyNo.ToString() + "_" + departmentNo.ToString();
         }
     }
 }
