@@ -361,6 +361,12 @@ namespace Beboerweb.Client.Pages
             }
             StateHasChanged();
         }
+
+        public override void Dispose()
+        {
+            navigationManager.LocationChanged -= LocationChanged;
+            base.Dispose();
+        }
         private void TestNewCaseToPdf()
         {
             formToPdfClient.TestCaseToPdf(customerName, caseItem);

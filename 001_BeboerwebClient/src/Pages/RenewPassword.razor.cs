@@ -78,6 +78,7 @@ namespace Beboerweb.Client.Pages
 
         [Inject] private AppDataService AppData { get; set; }
         SendEGLoginResult r;
+        private string redirectUrlAfterChange;
         
         /// <summary>
         /// retrieves a 'forgot password' token from the url and passes this along to the login params to receive are login, so the user can type in a new password.
@@ -102,6 +103,14 @@ namespace Beboerweb.Client.Pages
                 {
                     
                     await SetInsightsUserContextAsync(egusercontainer);
+
+                    var redirectUrl = await CookieService.GetRedirectOnLoginUrlFromCookieAsync(jsRuntime);
+                    if (redirectUrl != null)
+                    {
+                        // Kept for the redirect after the password change, as the cookie is cleared here.
+                        redirectUrlAfterChange = redirectUrl;
+                        await CookieService.ClearRedirectOnLoginCookieAsync(jsRuntime);
+                    }
 
                 }
                 else
@@ -214,7 +223,7 @@ namespace Beboerweb.Client.Pages
                     if (egusercontainer.IsLoggedIn)
                     {
                         await SetInsightsUserContextAsync(egusercontainer);
-                        var redirectUrl = await CookieService.GetRedirectOnLoginUrlFromCookieAsync(jsRuntime);
+                        var redirectUrl = await CookieService.GetRedirectOnLoginUrlFromCookieAsync(jsRuntime) ?? redirectUrlAfterChange;
                         // The cookie is cleared before navigating, so a later login does not send
                         // the user to the same page again.
                         if (redirectUrl != null)

@@ -18,7 +18,7 @@ namespace Beboerweb.Client.Pages
 {
     [Route("/searchtenancies")]
     [Route("/soeg-bolig")]
-    public partial class SearchTenancies : LanguageSettingsComponent, IDisposable
+    public partial class SearchTenancies : LanguageSettingsComponent
     {
         TenancySearchOptions tenancySearchOptions = new TenancySearchOptions();
 
@@ -523,9 +523,10 @@ namespace Beboerweb.Client.Pages
         /// <summary>
         /// Releases the handle that script holds to this page.
         /// </summary>
-        public void Dispose()
+        public override void Dispose()
         {
             dotNetHelper?.Dispose();
+            base.Dispose();
         }
 
         #region Themes
