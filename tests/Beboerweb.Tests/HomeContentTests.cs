@@ -128,6 +128,19 @@ namespace Beboerweb.Tests
         }
 
         [Fact]
+        public async Task ItemsPageFollowsALinkToAnotherTypeAndCategory()
+        {
+            await LoginAsync("board@example.com", "Board1234!");
+            var page = Render<Items>(p => p.Add(c => c.ItemType, "blogentry").Add(c => c.ItemCategory, "afdeling"));
+            page.WaitForAssertion(() => Assert.NotNull(page.Find("a[href='/item/blogentry/103']")), Wait);
+            // the router reuses the page for /items/article/bestyrelse, and then for /items/article
+            page.Render(p => p.Add(c => c.ItemType, "article").Add(c => c.ItemCategory, "bestyrelse"));
+            page.WaitForAssertion(() => Assert.Equal(new[] { "/item/article/202" }, page.FindAll(".items__card a").Select(a => a.GetAttribute("href"))), Wait);
+            page.Render(p => p.Add(c => c.ItemType, "article").Add(c => c.ItemCategory, (string)null));
+            page.WaitForAssertion(() => Assert.Equal(new[] { "/item/article/202", "/item/article/201" }, page.FindAll(".items__card a").Select(a => a.GetAttribute("href"))), Wait);
+        }
+
+        [Fact]
         public async Task FaqShowsCategoriesAndTheChosenCategorysItemsInPanels()
         {
             await LoginAsync();
@@ -169,12 +182,29 @@ namespace Beboerweb.Tests
             page.Find("select[name=mad]").Change("veg");
             page.FindAll("button").Single(b => b.TextContent == "Tilmeld!").Click();
             page.WaitForAssertion(() => Assert.Contains("True", page.Markup), Wait);
+            page.FindAll("button").Single(b => b.TextContent == "Download til Outlook").Click();
+            Assert.Equal(Host + "api/activity/ics/1", JSInterop.Invocations["window.open"].Single().Arguments[0]);
 
             var saved = Store.Registrations.Single();
             Assert.Equal(1, saved.Activity.LookupId);
             Assert.Contains("\"Value\":\"veg\"", saved.RegistrationJsonString);
             var again = Render<Beboerweb.Client.Pages.Activity>(p => p.Add(c => c.id, "1"));
             again.WaitForAssertion(() => Assert.Contains("Antal tilmeldinger 1", again.Markup), Wait);
+
+            // a full activity: the server refuses the sign-up
+            Store.Data.Activities.Single(a => a.ID == 1).MaxNumberOfParticipants = 1;
+            again.FindAll("button").Single(b => b.TextContent == "Tilmeld!").Click();
+            again.WaitForAssertion(() => Assert.Contains("False", again.Markup), Wait);
+            Assert.Single(Store.Registrations);
+        }
+
+        [Fact]
+        public async Task ActivityOpensForAStoredUserWhoseTenantHasNoCompanyNumber()
+        {
+            await LoginAsync();
+            SessionStorage["EgUserContainer"] = "{\"internetNo\":\"100001\",\"name\":\"Tina Hansen\",\"tenant\":{\"departmentNo\":1}}";
+            var page = Render<Beboerweb.Client.Pages.Activity>(p => p.Add(c => c.id, "1"));
+            page.WaitForAssertion(() => Assert.NotNull(page.Find("input[name=navn]")), Wait);
         }
 
         [Fact]

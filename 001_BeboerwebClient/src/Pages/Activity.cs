@@ -129,13 +129,12 @@ namespace Beboerweb.Client.Pages
 			activityRegistration = new ActivityRegistration();
 			activityRegistration.Activity = new FieldLookupValue { LookupId = activity.ID };
 			// Without an InternetNo the registration carries only the activity lookup. With no
-			// Tenant the numbers default to 0, but CompanyNo.Value throws if CompanyNo itself is
-			// null.
+			// Tenant, or no CompanyNo on it, the numbers default to 0.
 			if (egusercontainer != null && !string.IsNullOrEmpty(egusercontainer.InternetNo))
 			{
 				activityRegistration.Adress = egusercontainer.Address;
 				activityRegistration.City = egusercontainer.ZipCity;
-				activityRegistration.CompanyNumber = (egusercontainer.Tenant == null) ? 0 : egusercontainer.Tenant.CompanyNo.Value;
+				activityRegistration.CompanyNumber = (egusercontainer.Tenant == null) ? 0 : egusercontainer.Tenant.CompanyNo ?? 0;
 				activityRegistration.DepartmentNumber = (egusercontainer.Tenant == null) ? 0 : egusercontainer.Tenant.DepartmentNo;
 				activityRegistration.Email = egusercontainer.Email;
 				activityRegistration.FullName = egusercontainer.Name;
@@ -150,9 +149,9 @@ namespace Beboerweb.Client.Pages
 
 		private async Task HandleDownloadClick()
 		{
-			// Opens the calendar file in a new window and then also calls client.ICS for the same
-			// id.
-			await JSRuntime.InvokeVoidAsync("window.open", "https://localhost:44325/api/activity/ics/" + int.Parse(id));
+			// Opens the calendar file from the app's own server in a new window and then also
+			// calls client.ICS for the same id.
+			await JSRuntime.InvokeVoidAsync("window.open", NavigationManager.BaseUri + "api/activity/ics/" + int.Parse(id));
 			await client.ICS(int.Parse(id));
 		}
 
@@ -162,13 +161,14 @@ namespace Beboerweb.Client.Pages
 			// null if the form never reported a change.
 			activityRegistration.RegistrationJsonString = JsonConvert.SerializeObject(formFields);
 			activityRegistration.RegistrationJson = formFields;
-			await activityRegistrationClient.SaveActivityRegistrationAsync(activityRegistration);
-			// Set only after a save that did not throw, and never loaded from the server, so it is
-			// false again after a reload.
-			amIRegistered = true;
+			// Set only when the save succeeded (a failed save gives null), and never loaded from
+			// the server, so it is false again after a reload.
+			amIRegistered = await activityRegistrationClient.SaveActivityRegistrationAsync(activityRegistration) != null;
 		}
 		[Inject]
 		private IJSRuntime JSRuntime { get; set; }
+		[Inject]
+		private NavigationManager NavigationManager { get; set; }
 		[Inject]
 		private ISessionStorageService sessionStorage { get; set; }
 

@@ -38,19 +38,24 @@ namespace Beboerweb.Client.Pages
         [Inject] private ItemClient client { get; set; }
         private EgUserContainer egusercontainer;
 
-        protected override async Task OnInitializedAsync()
+        /// <summary>
+        /// Runs again when a link leads from one item type or category to another, because the
+        /// page is then reused.
+        /// </summary>
+        protected override async Task OnParametersSetAsync()
         {
             if (ItemType != null)
             {
                 // Case-sensitive match, so any other spelling of the type gets the ARTICLES
                 // header.
                 IsBlogEntry = ItemType == "blogentry";
+                ItemCategoryId = null;
 
                 if (ItemCategory != null)
                 {
                     // The category id has to be resolved before GetItemsAsync, because it is
                     // passed as the filter. Without a category in the address, ItemCategoryId
-                    // stays null.
+                    // is null.
                     int ItemId = await CategoryClient.GetCategoryIdByTitleAsync(ItemCategory, ItemType).ConfigureAwait(false);
                     ItemCategoryId = ItemId;
                 }
@@ -108,7 +113,7 @@ namespace Beboerweb.Client.Pages
             builder.OpenElement(22, "div");
             builder.AddAttribute(23, "class", "mat-layout-grid-inner items__inner");
 
-            // Blazor renders once before OnInitializedAsync has finished, so items is still null
+            // Blazor renders once before OnParametersSetAsync has finished, so items is still null
             // then and twelve placeholder cards are shown. If ItemType is null, items is never set
             // and the placeholders stay.
             if (items == null)

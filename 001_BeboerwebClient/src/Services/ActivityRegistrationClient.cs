@@ -46,16 +46,17 @@ namespace Beboerweb.Client.Services
         /// <returns></returns>
         public async Task<ActivityRegistration> SaveActivityRegistrationAsync(ActivityRegistration activityRegistration)
         {
-            // If the request fails, the registration passed in is returned unchanged, so callers
-            // cannot tell from the result whether it was saved.
+            // If the request fails or the server refuses the save, null is returned.
             try
             {
                 var response = await this.PostAsJsonAsync("save", activityRegistration);
+                response.EnsureSuccessStatusCode();
                 activityRegistration = await response.Content.ReadFromJsonAsync<ActivityRegistration>();
             }
             catch (System.Exception ex)
             {
                 _logger.LogError(ex.Message.ToString());
+                activityRegistration = null;
             }
 
             return activityRegistration;
