@@ -25,6 +25,13 @@ namespace Beboerweb.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
 
+        /// <summary>Answers a request in place of the stand-in when it gives a response.</summary>
+        private Func<HttpRequestMessage, HttpResponseMessage> answer = _ => null;
+
+        public ProfileConsentTests()
+        {
+            Services.AddScoped(sp => new HttpClient(new Answering(r => answer(r)) { InnerHandler = Handler() }) { BaseAddress = Host });
+        }
 
         private static string T<TComponent>(IRenderedComponent<TComponent> page, string key) where TComponent : Beboerweb.Client.Custom_Components.Language.LanguageSettingsComponent
             => page.Instance.CurrentLanguageHashtable[key].ToString();
@@ -64,6 +71,31 @@ namespace Beboerweb.Tests
             var again = Render<Profile>();
             again.WaitForAssertion(() => Assert.Equal("87654321", again.Find("#pp-telefon").GetAttribute("value")), Wait);
             Assert.Equal("20123456", again.Find("#pp-mobil").GetAttribute("value"));
+        }
+
+        [Fact]
+        public async Task ProfileTellsWhenTheServerFailsToSaveTheContactInfo()
+        {
+            await LoginAsync();
+            var page = Render<Profile>();
+            page.WaitForAssertion(() => page.Find("#pp-telefon"), Wait);
+            answer = r => r.RequestUri.Query.Contains("action=updateuser") ? new HttpResponseMessage(System.Net.HttpStatusCode.InternalServerError) : null;
+            page.Find("#pp-telefon").Input("87654321");
+            page.Find("#profileBtnkontaktoplysninger").Click();
+            page.WaitForAssertion(() => Assert.True(HasToast(T(page, "ERROR"))), Wait);
+            Assert.False(HasToast(T(page, "YOUR_CONTACT_INFORMATION_WAS_SAVED")));
+        }
+
+        [Fact]
+        public async Task ProfileShowsAMemberWhoseMemberLookupGivesNothing()
+        {
+            await LoginAsync("member@example.com", "Member1234!");
+            answer = r => r.RequestUri.AbsolutePath.EndsWith("/Userhandler.ashx", StringComparison.OrdinalIgnoreCase) && r.RequestUri.Query == ""
+                ? new HttpResponseMessage(System.Net.HttpStatusCode.OK) { Content = new StringContent("{}", System.Text.Encoding.UTF8, "application/json") } : null;
+            var page = Render<Profile>();
+            page.WaitForAssertion(() => page.Find("#pp-telefon"), Wait);
+            ExpandAll(page);
+            Assert.DoesNotContain(T(page, "MEMBERSHIPS"), page.Markup);
         }
 
         [Fact]
@@ -302,6 +334,19 @@ namespace Beboerweb.Tests
             var answered = Render<ShowConsentIfNeeded>();
             await answered.InvokeAsync(() => answered.Instance.CheckConsentAsync());
             Assert.Empty(answered.FindAll(".banner-consent"));
+        }
+
+        private class Answering : DelegatingHandler
+        {
+            private readonly Func<HttpRequestMessage, HttpResponseMessage> answer;
+
+            public Answering(Func<HttpRequestMessage, HttpResponseMessage> answer)
+            {
+                this.answer = answer;
+            }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+                => answer(request) is { } response ? Task.FromResult(response) : base.SendAsync(request, cancellationToken);
         }
     }
 }

@@ -855,7 +855,7 @@ namespace Beboerweb.Client.Pages
                     ));
                     __builder2.CloseComponent();
                     __builder2.AddMarkupContent(626, "\r\n\r\n");
-                    if (egusercontainer.IsMember && showProfileMemberOptions)
+                    if (egusercontainer.IsMember && showProfileMemberOptions && member != null)
                     {
                         __builder2.AddContent(627, "                                        ");
                         __builder2.OpenComponent<MatBlazor.MatExpansionPanel>(628);
@@ -1320,23 +1320,36 @@ namespace Beboerweb.Client.Pages
 
 	private async void GetPBSInfo(int companyNo, int departmentNo)
 	{
-
-		var result = await tenantClient.GetPBSInfo(companyNo, departmentNo).ConfigureAwait(false); ;
-
-		if (result != null)
+		try
 		{
-			showPBS = true;
-			pbsServiceUrl = $"https://www.betalingsservice.dk/BS/?id=1&pbs={result.Pbs}&pbscheck={result.PbsCheck}&dbnr=&dbgr={result.Dbgr}&repeatKundeNr=false&kundenrLabel=Indtast+kundenummer&version=2&t";
-			StateHasChanged();
-		}
+			var result = await tenantClient.GetPBSInfo(companyNo, departmentNo).ConfigureAwait(false); ;
 
+			if (result != null)
+			{
+				showPBS = true;
+				pbsServiceUrl = $"https://www.betalingsservice.dk/BS/?id=1&pbs={result.Pbs}&pbscheck={result.PbsCheck}&dbnr=&dbgr={result.Dbgr}&repeatKundeNr=false&kundenrLabel=Indtast+kundenummer&version=2&t";
+				StateHasChanged();
+			}
+		}
+		catch (Exception)
+		{
+			// Nobody awaits this method, so a failed request ends here and the PBS frame stays hidden.
+		}
 	}
 
 
 	private async void saveContactInfo(MouseEventArgs e)
 	{
-
-		var _contactInfoSaved = await tenantClient.saveContactInfo(egusercontainer);
+		try
+		{
+			var _contactInfoSaved = await tenantClient.saveContactInfo(egusercontainer);
+		}
+		catch (Exception)
+		{
+			// The server refused or failed the save.
+			ShowToast(CurrentLanguageHashtable["ERROR"].ToString(), "", MatToastType.Danger);
+			return;
+		}
 
 		egusercontainer = await tenantClient.GetCurrentEGUserAsync(true);
 
@@ -1349,8 +1362,15 @@ namespace Beboerweb.Client.Pages
 
 	private async void saveAddressInfo(MouseEventArgs e)
 	{
-
-		member = await tenantClient.saveMemberAddressInfo(member.Member);
+		try
+		{
+			member = await tenantClient.saveMemberAddressInfo(member.Member);
+		}
+		catch (Exception)
+		{
+			ShowToast(CurrentLanguageHashtable["ERROR"].ToString(), "", MatToastType.Danger);
+			return;
+		}
 
 		egusercontainer = await tenantClient.GetCurrentEGUserAsync(true);
 
@@ -1361,7 +1381,15 @@ namespace Beboerweb.Client.Pages
 
 	private async void toggleMemberShip(MembershipEnriched ms)
 	{
-		member = await tenantClient.toggleMembership(ms);
+		try
+		{
+			member = await tenantClient.toggleMembership(ms);
+		}
+		catch (Exception)
+		{
+			ShowToast(CurrentLanguageHashtable["ERROR"].ToString(), "", MatToastType.Danger);
+			return;
+		}
 
 		StateHasChanged();
 
