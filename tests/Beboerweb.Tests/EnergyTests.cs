@@ -1,12 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using Beboerweb.Client.Pages;
+using Beboerweb.Client.Services;
 using Bunit;
 using ChartJs.Blazor;
 using ChartJs.Blazor.BarChart;
+using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Http;
 using Xunit;
 
 namespace Beboerweb.Tests
@@ -109,12 +114,49 @@ namespace Beboerweb.Tests
         }
 
         [Fact]
+        public async Task LeftEnergyPageFetchesNothingOnLaterNavigation()
+        {
+            var sent = new List<string>();
+            Services.Configure<HttpClientFactoryOptions>(nameof(EnergyServiceClient), o => o.HttpMessageHandlerBuilderActions.Add(b => b.AdditionalHandlers.Add(new Recorder(sent))));
+            await LoginAsync();
+            var page = Render<Energy>(p => p.Add(c => c.inteval, "week").Add(c => c.type, "El"));
+            page.WaitForAssertion(() => page.FindComponent<Chart>(), Wait);
+            await DisposeComponentsAsync();
+            sent.Clear();
+            Get<NavigationManager>().NavigateTo("/profile");
+            Assert.Empty(sent);
+        }
+
+        [Fact]
         public async Task EnergyDetailPageDrawsTheIntervalOfTheType()
         {
             await LoginAsync();
             var page = Render<EnergyDetail>(p => p.Add(c => c.inteval, "week").Add(c => c.type, "Vand"));
             page.WaitForAssertion(() => Assert.Equal(Days(DateTime.Today, 7), Config(page.FindComponent<Chart>()).Data.Labels), Wait);
             Assert.Equal(Daily("V-10012").TakeLast(7), Bars(page.FindComponent<Chart>(), 0));
+
+            // a user without a tenancy gets no chart
+            SessionStorage.Clear();
+            await LoginAsync("member@example.com", "Member1234!");
+            var none = Render<EnergyDetail>(p => p.Add(c => c.inteval, "week").Add(c => c.type, "Vand"));
+            Assert.DoesNotContain("Detaljer for", none.Markup);
+        }
+
+        /// <summary>Notes each request URL.</summary>
+        private class Recorder : DelegatingHandler
+        {
+            private readonly List<string> urls;
+
+            public Recorder(List<string> urls)
+            {
+                this.urls = urls;
+            }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                lock (urls) urls.Add(request.RequestUri.PathAndQuery);
+                return base.SendAsync(request, cancellationToken);
+            }
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Beboerweb.Client.Pages
     [Route("/energy")]
     [Route("/energy/{inteval}/{type}")]
     [Route("/energy/{inteval}/{type}/{meterid}")]
-    public class Energy : ComponentBase
+    public class Energy : ComponentBase, IDisposable
     {
         public DateTime date { get; set; }
         [Parameter]
@@ -308,6 +308,11 @@ namespace Beboerweb.Client.Pages
         /// </summary>
         async void LocationChanged(object sender, LocationChangedEventArgs e)
         {
+            // Only a tenant user gets energy data, as checked in OnInitializedAsync.
+            if (egusercontainer == null || egusercontainer.PasswordEnc == null || !egusercontainer.IsTenant || egusercontainer.Tenant == null)
+            {
+                return;
+            }
 
             loaded = false;
             prepared = false;
@@ -593,6 +598,11 @@ namespace Beboerweb.Client.Pages
             }
             await GetValueSet();
             StateHasChanged();
+        }
+
+        public void Dispose()
+        {
+            NavigationManager.LocationChanged -= LocationChanged;
         }
 
 

@@ -26,7 +26,7 @@ using Beboerweb.Shared.Models.Energy;
 
 namespace Beboerweb.Client.Pages
 {
-    public partial class EnergyDetail
+    public partial class EnergyDetail : IDisposable
     {
         [Parameter]
         public string type { get; set; }
@@ -82,6 +82,11 @@ namespace Beboerweb.Client.Pages
 
         private async void LocationChanged(object sender, LocationChangedEventArgs e)
         {
+            // Only a tenant user gets energy data, as checked in OnInitializedAsync.
+            if (egusercontainer == null || egusercontainer.PasswordEnc == null || !egusercontainer.IsTenant || egusercontainer.Tenant == null)
+            {
+                return;
+            }
 
             loaded = false;
             // An empty type clears the value set instead of fetching.
@@ -213,7 +218,10 @@ namespace Beboerweb.Client.Pages
             StateHasChanged();
         }
 
-
+        public void Dispose()
+        {
+            NavigationManager.LocationChanged -= LocationChanged;
+        }
         
     }
 }
