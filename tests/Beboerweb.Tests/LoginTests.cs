@@ -177,6 +177,7 @@ namespace Beboerweb.Tests
 
             await LoginAsync();
             SendBrowserCookie();
+            await Get<TenantClient>().GetCurrentEGUserAsync(true); // a page's request, which carries the cookie
             var clear = Render<ClearUser>();
             clear.WaitForAssertion(() => At("/Login"), Wait);
             SendBrowserCookie();

@@ -14,7 +14,7 @@ using Microsoft.JSInterop;
 
 namespace Beboerweb.Client.Custom_Components
 {
-    public class ShowConsentIfNeeded : LanguageSettingsComponent
+    public class ShowConsentIfNeeded : LanguageSettingsComponent, IDisposable
     {
         private List<Consent> consents = new List<Consent>();
 
@@ -229,8 +229,9 @@ namespace Beboerweb.Client.Custom_Components
                 }
             }
             
+            consents = await consentClient.GetCurrentEGUserConsent("");
             var hasUnansweredConsents = consentClient.ConsentsHasUnansweredReplies(consents);
-            if (hasUnansweredConsents)
+            if (!hasUnansweredConsents)
             {
                 Toaster.Add(CurrentLanguageHashtable["SAVEDCHANGES"].ToString(), MatToastType.Success);
                 shouldShowConsentPopup = false;
@@ -248,6 +249,11 @@ namespace Beboerweb.Client.Custom_Components
         {
             shouldShowConsentPopup = false;
             navManager.NavigateTo("/consent", false);
+        }
+
+        public void Dispose()
+        {
+            navManager.LocationChanged -= CheckForConsentOnLocationChange;
         }
     }
 }
