@@ -2,11 +2,11 @@
 // and answers the client's requests (shared/server-requests.md) from seed.json and memory.
 //
 // Start: dotnet run --project stubs/Server   (listens on http://127.0.0.1:5000, and with https on
-// localhost:44358 and localhost:44325 for the energy service and the activity calendar file).
+// localhost:44358 for the energy service).
 // Settings (command line --Key=value, environment StandIn__Key, or appsettings):
 //   urls                          addresses for the app (default http://127.0.0.1:5000)
 //   StandIn:Https                 false turns the https ports off (default true)
-//   StandIn:HttpsPorts            default "44358,44325"
+//   StandIn:HttpsPorts            default "44358"
 //   StandIn:Seed                  path of the seed file (default seed.json beside the program)
 //   StandIn:ClientOrigins         origins allowed by CORS (default http://127.0.0.1:5000,http://localhost:5000)
 //   StandIn:SessionCookie         name of the session cookie (default standin_session)
@@ -52,7 +52,7 @@ builder.WebHost.ConfigureKestrel((ctx, kestrel) =>
     }
     if (ctx.Configuration.GetValue("StandIn:Https", true))
     {
-        foreach (var port in (ctx.Configuration["StandIn:HttpsPorts"] ?? "44358,44325").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+        foreach (var port in (ctx.Configuration["StandIn:HttpsPorts"] ?? "44358").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             kestrel.ListenLocalhost(int.Parse(port), l => l.UseHttps(Cert()));
     }
 });

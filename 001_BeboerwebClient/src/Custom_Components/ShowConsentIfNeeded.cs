@@ -14,7 +14,7 @@ using Microsoft.JSInterop;
 
 namespace Beboerweb.Client.Custom_Components
 {
-    public class ShowConsentIfNeeded : LanguageSettingsComponent, IDisposable
+    public class ShowConsentIfNeeded : LanguageSettingsComponent
     {
         private List<Consent> consents = new List<Consent>();
 
@@ -251,9 +251,10 @@ namespace Beboerweb.Client.Custom_Components
             navManager.NavigateTo("/consent", false);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             navManager.LocationChanged -= CheckForConsentOnLocationChange;
+            base.Dispose();
         }
     }
 }
