@@ -62,6 +62,23 @@ namespace Beboerweb.Tests
             if (disposing) Server.Dispose();
         }
 
+        /// <summary>Notes each request URL.</summary>
+        protected class Recorder : DelegatingHandler
+        {
+            private readonly List<string> urls;
+
+            public Recorder(List<string> urls)
+            {
+                this.urls = urls;
+            }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
+            {
+                lock (urls) urls.Add(request.RequestUri.PathAndQuery);
+                return base.SendAsync(request, cancellationToken);
+            }
+        }
+
         /// <summary>
         /// Answers each request before returning. In the browser the client has one thread, so the
         /// pages' continuations after ConfigureAwait(false) stay on it and may render; here that

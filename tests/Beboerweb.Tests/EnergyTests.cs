@@ -141,22 +141,5 @@ namespace Beboerweb.Tests
             var none = Render<EnergyDetail>(p => p.Add(c => c.inteval, "week").Add(c => c.type, "Vand"));
             Assert.DoesNotContain("Detaljer for", none.Markup);
         }
-
-        /// <summary>Notes each request URL.</summary>
-        private class Recorder : DelegatingHandler
-        {
-            private readonly List<string> urls;
-
-            public Recorder(List<string> urls)
-            {
-                this.urls = urls;
-            }
-
-            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-            {
-                lock (urls) urls.Add(request.RequestUri.PathAndQuery);
-                return base.SendAsync(request, cancellationToken);
-            }
-        }
     }
 }

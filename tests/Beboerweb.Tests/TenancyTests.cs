@@ -335,22 +335,5 @@ namespace Beboerweb.Tests
             protected override Task<List<string>> HandleAsync(JSRuntimeInvocation invocation) =>
                 Task.FromResult(values.GetValueOrDefault((string)invocation.Arguments[0], new List<string>()));
         }
-
-        /// <summary>Notes each request URL.</summary>
-        private class Recorder : DelegatingHandler
-        {
-            private readonly List<string> urls;
-
-            public Recorder(List<string> urls)
-            {
-                this.urls = urls;
-            }
-
-            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-            {
-                lock (urls) urls.Add(request.RequestUri.PathAndQuery);
-                return base.SendAsync(request, cancellationToken);
-            }
-        }
     }
 }
