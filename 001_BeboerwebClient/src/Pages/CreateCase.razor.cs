@@ -367,9 +367,9 @@ namespace Beboerweb.Client.Pages
             navigationManager.LocationChanged -= LocationChanged;
             base.Dispose();
         }
-        private void TestNewCaseToPdf()
+        private Task TestNewCaseToPdf()
         {
-            formToPdfClient.TestCaseToPdf(customerName, caseItem);
+            return formToPdfClient.TestCaseToPdf(customerName, caseItem);
         }
         /// <summary>
         /// Copies the picked date into the string Value that is submitted. '/' in a custom format

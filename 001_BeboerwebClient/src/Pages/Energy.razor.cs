@@ -308,11 +308,6 @@ namespace Beboerweb.Client.Pages
         /// </summary>
         async void LocationChanged(object sender, LocationChangedEventArgs e)
         {
-            // Only a tenant user gets energy data, as checked in OnInitializedAsync.
-            if (egusercontainer == null || egusercontainer.PasswordEnc == null || !egusercontainer.IsTenant || egusercontainer.Tenant == null)
-            {
-                return;
-            }
 
             loaded = false;
             prepared = false;
@@ -349,9 +344,6 @@ namespace Beboerweb.Client.Pages
 
             currentTenant = await currentTenantClient.GetCurrentTenantAsync();
 
-            // Navigating between the /energy routes reuses this component instance, so this
-            // handler is what reloads data when the route parameters change.
-            NavigationManager.LocationChanged += LocationChanged;
             base.OnInitialized(); 
 
             egusercontainer = await tenantClient.GetCurrentEGUserAsync(false);
@@ -359,6 +351,10 @@ namespace Beboerweb.Client.Pages
             // Otherwise prepared stays false and the page keeps showing the waiting text.
             if (egusercontainer != null && egusercontainer.PasswordEnc != null && egusercontainer.IsTenant && egusercontainer.Tenant != null)
             {
+                // Navigating between the /energy routes reuses this component instance, so this
+                // handler is what reloads data when the route parameters change; only a tenant
+                // user gets it.
+                NavigationManager.LocationChanged += LocationChanged;
                 EnergyImportResponse ei = new EnergyImportResponse();
                 // The energy data has to be prepared before any overview or value set is
                 // requested.

@@ -82,11 +82,6 @@ namespace Beboerweb.Client.Pages
 
         private async void LocationChanged(object sender, LocationChangedEventArgs e)
         {
-            // Only a tenant user gets energy data, as checked in OnInitializedAsync.
-            if (egusercontainer == null || egusercontainer.PasswordEnc == null || !egusercontainer.IsTenant || egusercontainer.Tenant == null)
-            {
-                return;
-            }
 
             loaded = false;
             // An empty type clears the value set instead of fetching.
@@ -109,14 +104,15 @@ namespace Beboerweb.Client.Pages
             currentTenant = await currentTenantClient.GetCurrentTenantAsync();
 
             date = System.DateTime.Now;
-            // Navigating between energyDetail routes reuses this component, so the handler
-            // refetches for the new route parameters while keeping the chosen date.
-            NavigationManager.LocationChanged += LocationChanged;
             base.OnInitialized();
             egusercontainer = await tenantClient.GetCurrentEGUserAsync(false);
             // Data is fetched only for a tenant user with a password and a tenant record.
             if (egusercontainer != null && egusercontainer.PasswordEnc != null && egusercontainer.IsTenant && egusercontainer.Tenant != null)
             {
+                // Navigating between energyDetail routes reuses this component, so the handler
+                // refetches for the new route parameters while keeping the chosen date; only a
+                // tenant user gets it.
+                NavigationManager.LocationChanged += LocationChanged;
                 await GetValueSet();
                
             }
