@@ -799,7 +799,7 @@ namespace Beboerweb.Client.Pages
                 case "email":
                     builder.OpenElement(71, "span");
                     builder.AddAttribute(72, "style", "display:none");
-                    builder.AddContent(73, (object)field.IsRequired);
+                    builder.AddContent(73, field.IsRequired);
                     builder.CloseElement();
                     builder.OpenComponent<MatStringField>(74);
                     builder.AddAttribute(75, "InputClass", "createcase__input createcase__input-email");
