@@ -499,11 +499,10 @@ namespace Beboerweb.Client.Pages
         /// </summary>
         async Task<string> GetValueSet()
         {
-            DateTime x = date;
             // A DateTime that was never set holds year 1, so any year below 1999 is treated as
             // unset and replaced by now. For example, 01/01/0001 on the first detail load becomes
             // today's date, and later steps move from there.
-            if(x.Year<1999) { date = DateTime.Now; }
+            if(date.Year<1999) { date = DateTime.Now; }
                       
 
             valueSet = await energyClient.getEnergyValueSet(egusercontainer.Tenant, currentTenant.ApiKeyName, date, inteval, type, meterid);
