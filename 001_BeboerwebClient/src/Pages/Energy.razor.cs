@@ -418,7 +418,7 @@ namespace Beboerweb.Client.Pages
         async Task<string> RenderResumeSet(EnergyTypeResumeListEntry resume, BarConfig config, Chart chart, int ListIndex)
         {
             //The chart for each Resume
-            BarConfig config0 = new BarConfig(true)
+            BarConfig resumeConfig = new BarConfig(true)
             {
                 Options = new BarOptions
                 {
@@ -457,35 +457,35 @@ namespace Beboerweb.Client.Pages
             // The title text set above is cleared here, so the chart shows no title text even
             // though Display is true. The h3 link built in BuildResume names the meter type
             // instead.
-            config0.Options.Title.Text = "";
-            config0.Data.Datasets.Add(dataset0);
-            config0.Data.Datasets.Add(dataset1);
+            resumeConfig.Options.Title.Text = "";
+            resumeConfig.Data.Datasets.Add(dataset0);
+            resumeConfig.Data.Datasets.Add(dataset1);
 
             switch (ListIndex)
             {
                 case 0:
-                    this.config0 = config0;
+                    this.config0 = resumeConfig;
                     break;
                 case 1:
-                    config1 = config0;
+                    config1 = resumeConfig;
                     break;
                 case 2:
-                    config2 = config0;
+                    config2 = resumeConfig;
                     break;
                 case 3:
-                    config3 = config0;
+                    config3 = resumeConfig;
                     break;
                 case 4:
-                    config4 = config0;
+                    config4 = resumeConfig;
                     break;
                 case 5:
-                    config5 = config0;
+                    config5 = resumeConfig;
                     break;
                 case 6:
-                    config6 = config0;
+                    config6 = resumeConfig;
                     break;
                 case 7:
-                    config7 = config0;
+                    config7 = resumeConfig;
                     break;
             }
 
