@@ -266,7 +266,7 @@ namespace Beboerweb.Client.Pages
                     builder.AddAttribute(91, "class", "floating-action-section");
                     builder.OpenComponent<MatTooltip>(92);
                     builder.AddAttribute(93, "Tooltip", CurrentLanguageHashtable["APPLYFORMAINTENANCE"].ToString());
-                    builder.AddAttribute(94, "Position", (object)MatTooltipPosition.Left);
+                    builder.AddAttribute(94, "Position", MatTooltipPosition.Left);
                     builder.AddAttribute(95, "ChildContent", (RenderFragment<ForwardRef>)(context => tooltip =>
                     {
                         tooltip.OpenComponent<MatIconButton>(96);
@@ -503,7 +503,7 @@ namespace Beboerweb.Client.Pages
                         dialog.AddAttribute(234, "ChildContent", (RenderFragment)(actions =>
                         {
                             actions.OpenComponent<MatThemeProvider>(235);
-                            actions.AddAttribute(236, "Theme", (object)baccountThemeleftBTN);
+                            actions.AddAttribute(236, "Theme", baccountThemeleftBTN);
                             actions.AddAttribute(237, "ChildContent", (RenderFragment)(theme =>
                             {
                                 theme.OpenComponent<MatButton>(238);
@@ -519,7 +519,7 @@ namespace Beboerweb.Client.Pages
                             actions.CloseComponent();
 
                             actions.OpenComponent<MatThemeProvider>(244);
-                            actions.AddAttribute(245, "Theme", (object)baccountTheme);
+                            actions.AddAttribute(245, "Theme", baccountTheme);
                             actions.AddAttribute(246, "ChildContent", (RenderFragment)(theme =>
                             {
                                 theme.OpenComponent<MatButton>(247);
