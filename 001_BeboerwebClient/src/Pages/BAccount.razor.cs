@@ -620,9 +620,7 @@ namespace Beboerweb.Client.Pages
         /// </summary>
         public async Task<List<string>> GetAllSelections(string id)
         {
-            List<String> options = await JSRuntime.InvokeAsync<List<String>>("getSelectedValues", id);
-
-            return options;
+            return await JSRuntime.InvokeAsync<List<String>>("getSelectedValues", id);
         }
 
         /// <summary>
@@ -637,8 +635,7 @@ namespace Beboerweb.Client.Pages
             try
             {
                 BAccountApplication application = await GetBAccountApplicationAsync();
-                bool saveResult = await caseClient.SaveBAccountApplicationAsync(application);
-                if (saveResult)
+                if (await caseClient.SaveBAccountApplicationAsync(application))
                 {
                     // The dialog closes only on success; on failure it stays open with the entered
                     // values so the user can retry.
