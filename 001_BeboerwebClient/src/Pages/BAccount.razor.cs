@@ -371,7 +371,7 @@ namespace Beboerweb.Client.Pages
                             // The selected work type is read back through JavaScript rather than
                             // from the event args, so the "typeofwork" id must match the one
                             // passed in setType.
-                            content.AddAttribute<ChangeEventArgs>(161, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, new Func<Task>(setType)));
+                            content.AddAttribute<ChangeEventArgs>(161, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, setType));
                             // No option is marked selected, so the browser shows the first one;
                             // workType is seeded with the first category title on load to match
                             // that.
@@ -525,7 +525,7 @@ namespace Beboerweb.Client.Pages
                                 theme.OpenComponent<MatButton>(247);
                                 theme.AddAttribute(248, "Class", "baccount__body-sendBtn");
                                 theme.AddAttribute(249, "Raised", true);
-                                theme.AddAttribute(250, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action<MouseEventArgs>(sendForm)));
+                                theme.AddAttribute(250, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, sendForm));
                                 // Disabled while a send is in flight, so a second click cannot
                                 // submit the same application twice.
                                 theme.AddAttribute(251, "Disabled", isProcessing);
