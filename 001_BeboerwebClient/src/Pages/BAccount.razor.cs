@@ -266,7 +266,7 @@ namespace Beboerweb.Client.Pages
                     builder.AddAttribute(91, "class", "floating-action-section");
                     builder.OpenComponent<MatTooltip>(92);
                     builder.AddAttribute(93, "Tooltip", CurrentLanguageHashtable["APPLYFORMAINTENANCE"].ToString());
-                    builder.AddAttribute(94, "Position", (object)MatTooltipPosition.Left);
+                    builder.AddAttribute(94, "Position", MatTooltipPosition.Left);
                     builder.AddAttribute(95, "ChildContent", (RenderFragment<ForwardRef>)(context => tooltip =>
                     {
                         tooltip.OpenComponent<MatIconButton>(96);
@@ -371,7 +371,7 @@ namespace Beboerweb.Client.Pages
                             // The selected work type is read back through JavaScript rather than
                             // from the event args, so the "typeofwork" id must match the one
                             // passed in setType.
-                            content.AddAttribute<ChangeEventArgs>(161, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, new Func<Task>(setType)));
+                            content.AddAttribute<ChangeEventArgs>(161, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, setType));
                             // No option is marked selected, so the browser shows the first one;
                             // workType is seeded with the first category title on load to match
                             // that.
@@ -503,7 +503,7 @@ namespace Beboerweb.Client.Pages
                         dialog.AddAttribute(234, "ChildContent", (RenderFragment)(actions =>
                         {
                             actions.OpenComponent<MatThemeProvider>(235);
-                            actions.AddAttribute(236, "Theme", (object)baccountThemeleftBTN);
+                            actions.AddAttribute(236, "Theme", baccountThemeleftBTN);
                             actions.AddAttribute(237, "ChildContent", (RenderFragment)(theme =>
                             {
                                 theme.OpenComponent<MatButton>(238);
@@ -519,13 +519,13 @@ namespace Beboerweb.Client.Pages
                             actions.CloseComponent();
 
                             actions.OpenComponent<MatThemeProvider>(244);
-                            actions.AddAttribute(245, "Theme", (object)baccountTheme);
+                            actions.AddAttribute(245, "Theme", baccountTheme);
                             actions.AddAttribute(246, "ChildContent", (RenderFragment)(theme =>
                             {
                                 theme.OpenComponent<MatButton>(247);
                                 theme.AddAttribute(248, "Class", "baccount__body-sendBtn");
                                 theme.AddAttribute(249, "Raised", true);
-                                theme.AddAttribute(250, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action<MouseEventArgs>(sendForm)));
+                                theme.AddAttribute(250, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, sendForm));
                                 // Disabled while a send is in flight, so a second click cannot
                                 // submit the same application twice.
                                 theme.AddAttribute(251, "Disabled", isProcessing);
@@ -620,9 +620,7 @@ namespace Beboerweb.Client.Pages
         /// </summary>
         public async Task<List<string>> GetAllSelections(string id)
         {
-            List<String> options = await JSRuntime.InvokeAsync<List<String>>("getSelectedValues", id);
-
-            return options;
+            return await JSRuntime.InvokeAsync<List<String>>("getSelectedValues", id);
         }
 
         /// <summary>
@@ -637,8 +635,7 @@ namespace Beboerweb.Client.Pages
             try
             {
                 BAccountApplication application = await GetBAccountApplicationAsync();
-                bool saveResult = await caseClient.SaveBAccountApplicationAsync(application);
-                if (saveResult)
+                if (await caseClient.SaveBAccountApplicationAsync(application))
                 {
                     // The dialog closes only on success; on failure it stays open with the entered
                     // values so the user can retry.
