@@ -396,7 +396,7 @@ namespace Beboerweb.Client.Pages
                 // Asks for every match in one page. For example, 137 matches give a page size of
                 // 137. With no matches, 999 is used. The markers come from the full result (see
                 // createMarkers), so filters changed while the map is open still get every marker.
-                searchFormObject.numberofobjects = searchResult != null && searchResult.Count > 0 ? (int)searchResult.Count : 999;
+                searchFormObject.numberofobjects = searchResult != null && searchResult.Count > 0 ? searchResult.Count : 999;
                 await search();
             }
             else
