@@ -437,8 +437,7 @@ namespace Beboerweb.Client.Pages
         /// <param name="name">The name.</param>
         public async Task<List<string>> GetAllSelectionsCheckbox(string name)
         {
-            var result = await JSRuntime.InvokeAsync<List<string>>("getSelectedValuesByName", name);
-            return result;
+            return await JSRuntime.InvokeAsync<List<string>>("getSelectedValuesByName", name);
         }
 
         /// <summary>
@@ -447,8 +446,7 @@ namespace Beboerweb.Client.Pages
         /// <param name="id">The identifier.</param>
         public async Task<bool> GetSelectionById(string id)
         {
-            var result = await JSRuntime.InvokeAsync<bool>("getSelectedValueById", id);
-            return result;
+            return await JSRuntime.InvokeAsync<bool>("getSelectedValueById", id);
         }
         #region Dialog
 
