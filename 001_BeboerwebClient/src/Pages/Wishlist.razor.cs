@@ -65,7 +65,7 @@ namespace Beboerweb.Client.Pages
                 // A value that is not a whole number is ignored and the threshold stays 0. The
                 // markup shows "Top N" only when the threshold is above 0, so a bad setting turns
                 // that label off.
-                try { var _priorityActiveThreshold = Convert.ToInt32(setting["priorityActiveThreshold"].ToString()); priorityActiveThreshold = _priorityActiveThreshold; }
+                try { priorityActiveThreshold = Convert.ToInt32(setting["priorityActiveThreshold"].ToString()); }
                 catch (Exception e) { }
             }
             //Switch to control wether wishlist should be able to display waitinglist number
