@@ -396,7 +396,7 @@ namespace Beboerweb.Client.Pages
                 // Asks for every match in one page. For example, 137 matches give a page size of
                 // 137. With no matches, 999 is used. The markers come from the full result (see
                 // createMarkers), so filters changed while the map is open still get every marker.
-                searchFormObject.numberofobjects = searchResult != null && searchResult.Count > 0 ? (int)searchResult.Count : 999;
+                searchFormObject.numberofobjects = searchResult != null && searchResult.Count > 0 ? searchResult.Count : 999;
                 await search();
             }
             else
@@ -437,8 +437,7 @@ namespace Beboerweb.Client.Pages
         /// <param name="name">The name.</param>
         public async Task<List<string>> GetAllSelectionsCheckbox(string name)
         {
-            var result = await JSRuntime.InvokeAsync<List<string>>("getSelectedValuesByName", name);
-            return result;
+            return await JSRuntime.InvokeAsync<List<string>>("getSelectedValuesByName", name);
         }
 
         /// <summary>
@@ -447,8 +446,7 @@ namespace Beboerweb.Client.Pages
         /// <param name="id">The identifier.</param>
         public async Task<bool> GetSelectionById(string id)
         {
-            var result = await JSRuntime.InvokeAsync<bool>("getSelectedValueById", id);
-            return result;
+            return await JSRuntime.InvokeAsync<bool>("getSelectedValueById", id);
         }
         #region Dialog
 
