@@ -109,9 +109,7 @@ namespace Beboerweb.Client.Pages
 
       // ConfigureAwait(false) may resume off the render context. Under WebAssembly there is a
       // single thread, so the StateHasChanged calls below still run.
-      EgUserContainer? c = await tenantClient.GetCurrentEGUserAsync(false).ConfigureAwait(false);
-
-      egusercontainer = c;
+      egusercontainer = await tenantClient.GetCurrentEGUserAsync(false).ConfigureAwait(false);
       // A missing user, or one without PasswordEnc, counts as not signed in and is sent to the
       // login page. In that case loadingUser stays true, so the placeholder remains until
       // navigation happens.

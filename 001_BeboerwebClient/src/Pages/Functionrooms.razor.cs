@@ -47,8 +47,7 @@ namespace Beboerweb.Client.Pages
             if (egusercontainer != null && egusercontainer.PasswordEnc != null)
             {
                 functionRoomTypes = await functionroomClient.GetFunctionRoomTypes();
-                List<FunctionRoomSearchObject> res = await functionroomClient.GetFunctionRooms(null, null, null);
-                functionRooms = res;
+                functionRooms = await functionroomClient.GetFunctionRooms(null, null, null);
                 loaded = true;
             }
             StateHasChanged();
@@ -72,8 +71,7 @@ namespace Beboerweb.Client.Pages
                 tempDate = specificDate.Value.ToLocalTime();
             }
 
-            List<FunctionRoomSearchObject> res = await functionroomClient.GetFunctionRooms(roomType, noOfPersons, tempDate);
-            functionRooms = res;
+            functionRooms = await functionroomClient.GetFunctionRooms(roomType, noOfPersons, tempDate);
 
             loaded = true;
             StateHasChanged();

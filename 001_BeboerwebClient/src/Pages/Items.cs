@@ -56,13 +56,10 @@ namespace Beboerweb.Client.Pages
                     // The category id has to be resolved before GetItemsAsync, because it is
                     // passed as the filter. Without a category in the address, ItemCategoryId
                     // is null.
-                    int ItemId = await CategoryClient.GetCategoryIdByTitleAsync(ItemCategory, ItemType).ConfigureAwait(false);
-                    ItemCategoryId = ItemId;
+                    ItemCategoryId = await CategoryClient.GetCategoryIdByTitleAsync(ItemCategory, ItemType).ConfigureAwait(false);
                 }
 
-                var result = await tenantClient.GetCurrentEGUserAsync();
-
-                egusercontainer = result;
+                egusercontainer = await tenantClient.GetCurrentEGUserAsync();
 
                 //Call the API
                 items = await client.GetItemsAsync(egusercontainer.UserGroups.ToArray(), ItemType, ItemCategoryId);

@@ -234,8 +234,7 @@ namespace Beboerweb.Client.Pages
         private async void LoadItems()
         {
 
-            int itemCategoryId = await CategoryClient.GetCategoryIdByTitleAsync(ItemCategory, itemType).ConfigureAwait(false);
-            ItemCategoryId = itemCategoryId;
+            ItemCategoryId = await CategoryClient.GetCategoryIdByTitleAsync(ItemCategory, itemType).ConfigureAwait(false);
 
             // Only items visible to the user's groups are requested.
             items = await client.GetItemsAsync(egusercontainer.UserGroups.ToArray(), itemType, ItemCategoryId);
