@@ -187,8 +187,7 @@ namespace Beboerweb.Client.Custom_Components
 
             if (consentInfo.hasUnansweredConsents)
             {
-                EventHandler<LocationChangedEventArgs> handler = CheckForConsentOnLocationChange;
-                navManager.LocationChanged += handler;
+                navManager.LocationChanged += CheckForConsentOnLocationChange;
                 
                 if (user == null)
                 {
