@@ -55,8 +55,7 @@ namespace Beboerweb.Client.Cache
             Hashtable settings = await settingsClient.GetSettings();
             // Throws if the "AppMode" setting is absent, because ToString is called on the
             // looked-up value.
-            object value_ = settings["AppMode"];
-            return new AppMode(value_.ToString());
+            return new AppMode(settings["AppMode"].ToString());
         }
 
     }
