@@ -109,9 +109,9 @@ namespace Beboerweb.Client.Shared
 							{
 								// Photos use TypeName "departmentPictures" at width 1200; every
 								// other type is left out of this mode.
-								foreach (var file4 in ListImages.Where((x) => x.TypeName == "departmentPictures"))
+								foreach (var file in ListImages.Where((x) => x.TypeName == "departmentPictures"))
 								{
-									string baseSrc = "/n/directproviders/getImage.ashx?Image=" + file4.Path + "/" + file4.FileName + "&Resolution=100&Compression=100&Width=1200";
+									string baseSrc = "/n/directproviders/getImage.ashx?Image=" + file.Path + "/" + file.FileName + "&Resolution=100&Compression=100&Width=1200";
 									__builder3.AddContent(40, "                            ");
 									__builder3.OpenElement(41, "div");
 									__builder3.AddAttribute(42, "class", "swiper-slide slider-carousel__slide");
@@ -119,7 +119,7 @@ namespace Beboerweb.Client.Shared
 									__builder3.OpenElement(44, "img");
 									__builder3.AddAttribute(45, "src", baseSrc);
 									__builder3.AddAttribute(46, "class", "slider-carousel__img slider-carousel__img--dep-pics");
-									__builder3.AddAttribute(47, "alt", file4.FileName);
+									__builder3.AddAttribute(47, "alt", file.FileName);
 									__builder3.CloseElement();
 									__builder3.AddMarkupContent(48, "\r\n                            ");
 									__builder3.CloseElement();
@@ -130,9 +130,9 @@ namespace Beboerweb.Client.Shared
 							{
 								// Floor plans use TypeName "EGBluePrint" at width 800; howmany
 								// counts them and is reset to 0 in OkClick.
-								foreach (var file3 in ListImages.Where((x) => x.TypeName == "EGBluePrint"))
+								foreach (var file in ListImages.Where((x) => x.TypeName == "EGBluePrint"))
 								{
-									string baseSrc = "/n/directproviders/getImage.ashx?Image=" + file3.Path + "/" + file3.FileName + "&Resolution=100&Compression=100&Width=800";
+									string baseSrc = "/n/directproviders/getImage.ashx?Image=" + file.Path + "/" + file.FileName + "&Resolution=100&Compression=100&Width=800";
 									__builder3.AddContent(50, "                            ");
 									__builder3.OpenElement(51, "div");
 									__builder3.AddAttribute(52, "class", "swiper-slide slider-carousel__slide");
@@ -140,7 +140,7 @@ namespace Beboerweb.Client.Shared
 									__builder3.OpenElement(54, "img");
 									__builder3.AddAttribute(55, "src", baseSrc);
 									__builder3.AddAttribute(56, "class", "slider-carousel__img " + (isPlantegninger ? "slider-carousel__img--plant" : ""));
-									__builder3.AddAttribute(57, "alt", file3.FileName);
+									__builder3.AddAttribute(57, "alt", file.FileName);
 									__builder3.CloseElement();
 									__builder3.AddMarkupContent(58, "\r\n                            ");
 									__builder3.CloseElement();
