@@ -25,8 +25,7 @@ namespace Beboerweb.Client.Custom_Components.Non_view_Components
             {
                 // The current full URL is stored in a cookie before leaving, so login can return
                 // to this page.
-                var urlOfShortlistPage = this.navigationManager.Uri;
-                await CookieService.SetRedirectOnLoginUrlCookieAsync(urlOfShortlistPage, this.jsRuntime);
+                await CookieService.SetRedirectOnLoginUrlCookieAsync(this.navigationManager.Uri, this.jsRuntime);
                 navigationManager.NavigateTo("/Login", false);
             }
         }
